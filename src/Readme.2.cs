@@ -1,0 +1,18 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Asset holding an icon, title and text sections.
+/// </summary>
+public class Readme : ScriptableObject {
+
+	public Texture2D icon;
+	public string title;
+	public Section[] sections;
+	public bool loadedLayout;
+
+	[Serializable]
+	public class Section {
+		public string heading, text, linkText, url;
+	}
+}
