@@ -209,7 +209,7 @@ public class PauseMenu : MonoBehaviour
         // KeyNotFoundException.
         Dictionary<int, int> myDict = Statistics.GetSpeciesToCount();
         // really dirty handwritten code
-        statsUI.transform.Find("Background/StatField (yeti)/yetiValue").GetComponent<TextMeshProUGUI>().text = myDict[1].ToString();
+        statsUI.transform.Find("Background/StatField (yeti)/yetiValue").GetComponent<TextMeshProUGUI>().text = myDict[0].ToString();
         statsUI.transform.Find("Background/StatField (fox)/foxValue").GetComponent<TextMeshProUGUI>().text = myDict[1].ToString();
         statsUI.transform.Find("Background/StatField (deer)/deerValue").GetComponent<TextMeshProUGUI>().text = myDict[2].ToString();
         statsUI.transform.Find("Background/StatField (dove)/doveValue").GetComponent<TextMeshProUGUI>().text = myDict[3].ToString();

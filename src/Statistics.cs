@@ -54,7 +54,10 @@ public class Statistics: MonoBehaviour
 			}
 			return;
 		}
-		//for offline load
+		//for offline load: every species tag starts at 0, as online
+		for (int i = 0; i < 12; i++) {
+			speciesToCount.Add(i, 0);
+		}
 		Director d = FindObjectOfType<Director>();
 		// Offline load replaces the album with the Director's saved one after p_LoadStatistics has
 		// already set it from the camera.

@@ -41,7 +41,7 @@ public static class WebPlayerData
         {"speedUpgrade", 0},
         {"clockUpgrade", 0},
 
-        {"mysticalUnlock", 0},
+        {"mythicalUnlock", 0},
         {"beachUnlock", 0},
         {"JungleUnlock", 0},
         {"MountainUnlock", 0},

@@ -1,0 +1,112 @@
+// Stands in for the game's web server (not rebuilt): the four pages Web.cs posts to, accounts kept in memory.
+using System.Globalization;
+using System.Text;
+using System.Text.Json;
+
+string url = "http://127.0.0.1:5080";
+for (int i = 0; i < args.Length; i++)
+{
+    if (args[i] == "--urls" && i + 1 < args.Length) url = args[i + 1];
+    else if (args[i].StartsWith("--urls=")) url = args[i].Substring("--urls=".Length);
+}
+string photos = Environment.GetEnvironmentVariable("GAME_SERVER_PHOTOS");
+if (string.IsNullOrEmpty(photos)) photos = Path.Combine(Directory.GetCurrentDirectory(), "photos");
+var app = GameServerHost.Start(url, photos);
+Console.WriteLine($"Game server stand-in on {string.Join(", ", app.Urls)}; photos in {Path.GetFullPath(photos)}");
+await app.WaitForShutdownAsync();
+
+/// <summary>Builds and starts (without blocking) the server stand-in; stop it with StopAsync or DisposeAsync.</summary>
+public static class GameServerHost
+{
+    private class Account
+    {
+        public int Id;
+        public string Password;
+        public float X, Y, Z;
+        public readonly Dictionary<string, string> Fields = new();
+    }
+
+    public static WebApplication Start(string url, string photosFolder)
+    {
+        var builder = WebApplication.CreateBuilder();
+        builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        var app = builder.Build();
+        app.Urls.Add(url);
+        Directory.CreateDirectory(photosFolder);
+        var accounts = new Dictionary<string, Account>();
+        var byId = new Dictionary<int, Account>();
+
+        Page(app, "/UnityRegister.php", f =>
+        {
+            string user = f["register_user"].ToString();
+            lock (accounts)
+            {
+                if (user.Trim() == "") return "error;Please enter a username";
+                if (accounts.ContainsKey(user)) return "error;Username is already taken";
+                var a = new Account { Id = byId.Count + 1, Password = f["register_pass"].ToString(),
+                    X = Num(f["posX"]), Y = Num(f["posY"]), Z = Num(f["posZ"]) };
+                accounts[user] = byId[a.Id] = a;
+                return "success;Account created, you can log in now";
+            }
+        });
+
+        Page(app, "/UnityLogin.php", f =>
+        {
+            lock (accounts)
+            {
+                if (!accounts.TryGetValue(f["login_user"].ToString(), out var a)) return "error;Unknown username";
+                if (a.Password != f["login_pass"].ToString()) return "error;Wrong password";
+                var reply = new StringBuilder($"success;userId:{a.Id};posX:{Inv(a.X)};posY:{Inv(a.Y)};posZ:{Inv(a.Z)}");
+                foreach (var kv in a.Fields) reply.Append(';').Append(kv.Key).Append(':').Append(kv.Value);
+                return reply.ToString();
+            }
+        });
+
+        Page(app, "/UnitySave.php", f =>
+        {
+            lock (accounts)
+            {
+                if (!int.TryParse(f["user_id"], out int id) || !byId.TryGetValue(id, out var a)) return "error;Unknown user";
+                foreach (var kv in f)
+                {
+                    if (kv.Key == "user_id") continue;
+                    else if (kv.Key == "posX") a.X = Num(kv.Value);
+                    else if (kv.Key == "posY") a.Y = Num(kv.Value);
+                    else if (kv.Key == "posZ") a.Z = Num(kv.Value);
+                    else a.Fields[kv.Key] = kv.Value.ToString();
+                }
+                return "success;Saved";
+            }
+        });
+
+        Page(app, "/UnityPhotoUpload.php", f =>
+        {
+            var file = f.Files["photoUpload"];
+            if (file == null) return "error;No photo in the upload";
+            string name = Path.GetFileName(file.FileName);
+            if (name == "" || name == "." || name == "..") name = "photo.png";
+            using (var stream = File.Create(Path.Combine(photosFolder, name))) file.CopyTo(stream);
+            var info = f.ToDictionary(kv => kv.Key, kv => kv.Value.ToString());
+            File.WriteAllText(Path.Combine(photosFolder, name + ".json"), JsonSerializer.Serialize(info));
+            return "success;Photo uploaded";
+        });
+
+        app.StartAsync().GetAwaiter().GetResult();
+        return app;
+    }
+
+    private static void Page(WebApplication app, string path, Func<IFormCollection, string> answer) =>
+        app.MapPost(path, async c =>
+        {
+            string reply = c.Request.HasFormContentType ? answer(await c.Request.ReadFormAsync()) : "error;Expected a form";
+            c.Response.ContentType = "text/plain; charset=utf-8";
+            await c.Response.WriteAsync(reply);
+        });
+
+    // Register sends the current culture's format, so invariant is tried first, then the current culture.
+    private static float Num(string s) =>
+        float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ||
+        float.TryParse(s, NumberStyles.Float, CultureInfo.CurrentCulture, out v) ? v : 0f;
+
+    private static string Inv(float v) => v.ToString(CultureInfo.InvariantCulture);
+}

@@ -1,0 +1,65 @@
+// Stands in for the Unity engine: audio. There is no sound output: clips are silent lengths of
+// samples, sources keep their playing position in real time, the mixer keeps its parameters.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public int samples { get; private set; }
+        public int channels { get; private set; }
+        public int frequency { get; private set; }
+        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+
+        /// <summary>A silent clip of lengthSamples samples at frequency per second.</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool ignoreListenerPause;
+        [NonSerialized] bool playing, paused;
+        [NonSerialized] float position;
+
+        public bool isPlaying => playing && !paused;
+        /// <summary>The playing position in seconds.</summary>
+        public float time => position;
+
+        public void Play() { playing = true; paused = false; position = 0; }
+        public void Stop() { playing = paused = false; position = 0; }
+        public void Pause() { if (playing) paused = true; }
+        public void UnPause() => paused = false;
+
+        protected internal override void EngineTick()
+        {
+            if (!playing || paused || (AudioListener.pause && !ignoreListenerPause)) return;
+            position += Time.unscaledDeltaTime * Math.Abs(pitch);
+            float length = clip != null ? clip.length : 0f;
+            if (position < length) return;
+            if (loop && length > 0) position %= length;
+            else { playing = false; position = 0; }
+        }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        /// <summary>Pauses every source that does not ignore the listener's pause.</summary>
+        public static bool pause;
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixer : Object
+    {
+        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+        public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
+        public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
+    }
+}

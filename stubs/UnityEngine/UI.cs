@@ -1,0 +1,133 @@
+// Stands in for the Unity engine: UI components (UnityEngine.UI) and TextMeshPro texts (TMPro).
+// Nothing is drawn: `screen` lists their texts, and the player's commands click, type and set them.
+using System;
+using System.Globalization;
+using System.Linq;
+using StandIn;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Text : Behaviour, IScreenText
+    {
+        public string text = "";
+        string IScreenText.ScreenText => text;
+    }
+
+    public class Image : Behaviour
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+
+    public class RawImage : Behaviour
+    {
+        public Texture texture;
+    }
+
+    public class Selectable : Behaviour
+    {
+        [NonSerialized] bool selected;
+
+        /// <summary>Makes this the one selected UI element of the scene.</summary>
+        public void Select()
+        {
+            foreach (var s in Engine.ActiveComponents().OfType<Selectable>()) s.selected = false;
+            selected = true;
+        }
+
+        public bool IsSelected() => selected && isActiveAndEnabled;
+
+        protected void CheckEnabled()
+        {
+            if (!isActiveAndEnabled) throw new ArgumentException(Engine.PathOf(gameObject) + " is not enabled");
+        }
+    }
+
+    public class Button : Selectable, IClickable
+    {
+        public UnityEvent onClick = new UnityEvent();
+
+        /// <summary>A click: runs the listeners when the button is enabled.</summary>
+        public void Click() { CheckEnabled(); onClick.Invoke(); }
+    }
+
+    public class Slider : Selectable, ISettable
+    {
+        public float minValue = 0f, maxValue = 1f;
+        [SerializeField] float current;
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+
+        /// <summary>Clamped to minValue..maxValue; a change calls the onValueChanged listeners.</summary>
+        public float value
+        {
+            get => current;
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+
+        public void Set(string text) { CheckEnabled(); value = float.Parse(text, CultureInfo.InvariantCulture); }
+    }
+
+    public class Toggle : Selectable, IClickable, ISettable
+    {
+        [SerializeField] bool on;
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+
+        /// <summary>A change calls the onValueChanged listeners.</summary>
+        public bool isOn
+        {
+            get => on;
+            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+        }
+
+        public void Click() { CheckEnabled(); isOn = !isOn; }
+
+        public void Set(string text)
+        {
+            CheckEnabled();
+            isOn = text.Trim().ToLowerInvariant() switch
+            {
+                "true" or "on" or "1" => true,
+                "false" or "off" or "0" => false,
+                _ => throw new ArgumentException("Not on or off: " + text),
+            };
+        }
+    }
+
+    public class ScrollRect : Behaviour
+    {
+        public RectTransform content;
+    }
+
+    public class GridLayoutGroup : Behaviour { }
+}
+
+namespace TMPro
+{
+    using UnityEngine;
+
+    public class TMP_Text : Behaviour, IScreenText
+    {
+        [SerializeField] string content = "";
+        public Color color = Color.white;
+        public virtual string text { get => content; set => content = value ?? ""; }
+        string IScreenText.ScreenText => text;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_InputField : Behaviour, ISettable, IScreenText
+    {
+        [SerializeField] string content = "";
+        public string text { get => content; set => content = value ?? ""; }
+        /// <summary>Typing into the field replaces its text.</summary>
+        public void Set(string value) => text = value;
+        string IScreenText.ScreenText => text;
+    }
+}
