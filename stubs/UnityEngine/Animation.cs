@@ -55,7 +55,7 @@ namespace UnityEngine
             {
                 if (b == null) continue;
                 try { b.OnStateEnter(this, info, 0); }
-                catch (Exception e) { Engine.Errors.Add(e); Engine.Output.WriteLine("Exception: " + e); }
+                catch (Exception e) { Engine.LogError(e); }
             }
         }
     }

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: audio. There is no sound output: clips are silent lengths of
-// samples, sources keep their playing position in real time, the mixer keeps its parameters.
+// samples, a source plays its clip to the end in real time (at its pitch), the mixer keeps its parameters.
 using System;
 using System.Collections.Generic;
 
@@ -22,17 +22,14 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
         public bool ignoreListenerPause;
+        public bool loop;
         [NonSerialized] bool playing, paused;
         [NonSerialized] float position;
 
         public bool isPlaying => playing && !paused;
-        /// <summary>The playing position in seconds.</summary>
-        public float time => position;
 
         public void Play() { playing = true; paused = false; position = 0; }
-        public void Stop() { playing = paused = false; position = 0; }
         public void Pause() { if (playing) paused = true; }
         public void UnPause() => paused = false;
 
@@ -41,9 +38,7 @@ namespace UnityEngine
             if (!playing || paused || (AudioListener.pause && !ignoreListenerPause)) return;
             position += Time.unscaledDeltaTime * Math.Abs(pitch);
             float length = clip != null ? clip.length : 0f;
-            if (position < length) return;
-            if (loop && length > 0) position %= length;
-            else { playing = false; position = 0; }
+            if (position >= length) { playing = loop && length > 0; position = playing ? position % length : 0; }
         }
     }
 

@@ -140,7 +140,7 @@ namespace StandIn
             }
         }
 
-        static void LogError(Exception e)
+        internal static void LogError(Exception e)
         {
             Errors.Add(e);
             Output.WriteLine("Exception: " + e);
@@ -377,17 +377,24 @@ namespace StandIn
             if (w.Length == 0 || w[0].StartsWith("#")) return;
             string arg(int i) => i < w.Length ? w[i] : "";
             float num(int i) => float.Parse(arg(i), CultureInfo.InvariantCulture);
+            string rest = line.Trim().Substring(w[0].Length).Trim(); // a path may hold spaces
             try
             {
                 switch (w[0])
                 {
                     case "press": Input.Press(Key(arg(1))); Tick(); break;
-                    case "hold": Input.Hold(Key(arg(1)), true); Run(num(2)); Input.Hold(Key(arg(1)), false); break;
+                    case "hold": // KEY or KEY+KEY
+                        var keys = arg(1).Split('+').Select(Key).ToList();
+                        keys.ForEach(k => Input.Hold(k, true));
+                        Run(num(2));
+                        keys.ForEach(k => Input.Hold(k, false));
+                        break;
                     case "axis":
                         string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        Input.axes[a[1]] = float.Parse(a[2], CultureInfo.InvariantCulture);
-                        Run(float.Parse(a[3], CultureInfo.InvariantCulture));
-                        Input.axes.Remove(a[1]);
+                        string axis = string.Join(" ", a[1..^2]); // "Mouse X" has a space
+                        Input.axes[axis] = float.Parse(a[^2], CultureInfo.InvariantCulture);
+                        Run(float.Parse(a[^1], CultureInfo.InvariantCulture));
+                        Input.axes.Remove(axis);
                         break;
                     case "mouse": Input.mouseDown.Add(int.Parse(arg(1))); Tick(); break;
                     case "scroll": Input.mouseScrollDelta = new Vector2(0, num(1)); Tick(); break;
@@ -395,11 +402,11 @@ namespace StandIn
                         string[] p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
                         Input.mousePosition = new Vector3(float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture), 0);
                         break;
-                    case "click": Target<IClickable>(arg(1)).Click(); Tick(); break;
+                    case "click": Target<IClickable>(rest).Click(); Tick(); break;
                     case "type": Target<ISettable>(arg(1)).Set(arg(2)); Tick(); break;
                     case "set": Target<ISettable>(arg(1)).Set(arg(2)); Tick(); break;
-                    case "hover": Pointer(arg(1), enter: true); break;
-                    case "unhover": Pointer(arg(1), enter: false); break;
+                    case "hover": Pointer(rest, enter: true); break;
+                    case "unhover": Pointer(rest, enter: false); break;
                     case "wait": Run(num(1)); break;
                     case "screen": Output.Write(Screen.Show()); break;
                     case "quit": Application.Quit(); Tick(); break;

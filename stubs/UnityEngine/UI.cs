@@ -14,15 +14,17 @@ namespace UnityEngine.UI
         string IScreenText.ScreenText => text;
     }
 
-    public class Image : Behaviour
+    public class Image : Behaviour, IScreenText
     {
         public Sprite sprite;
         public float fillAmount = 1f;
+        public string ScreenText => sprite == null ? null : "[image" + (sprite.name == "" ? "" : " " + sprite.name) + (fillAmount < 1f ? $" filled {fillAmount:0.00}" : "") + "]";
     }
 
-    public class RawImage : Behaviour
+    public class RawImage : Behaviour, IScreenText
     {
         public Texture texture;
+        public string ScreenText => texture == null ? null : $"[picture {texture.width}x{texture.height}]";
     }
 
     public class Selectable : Behaviour
