@@ -61,7 +61,7 @@ sealed partial class GameScene
         photoCam = Cam("PhotoCamera", p);
         photoCam.targetTexture = photoTexture = new RenderTexture(256, 256, 24);
         photoTaker = photoCam.gameObject.AddComponent<PhotoTakerNew>();
-        Audio(photoCam.gameObject, Clip("Shutter", 0.3f));
+        Audio(photoCam.gameObject, Clip("Shutter", 0.3f)).playOnAwake = false;
         photoCam.gameObject.AddComponent<SetAspect>().photoTexture = photoTexture;
         scoreCam = Cam("ScoreCamera", p);
         scoreCam.targetTexture = new RenderTexture(256, 256, 24); // rays over the photo's square

@@ -34,7 +34,7 @@ public static class Scenes
         Btn("RegToLog", title.RegisterPanel.transform, "Back to log in", title.RegToLog);
 
         title.LoadPanel = Ui("LoadPanel", canvas, active: false);
-        title.progressImage = Img("Progress", title.LoadPanel.transform);
+        title.progressImage = Img("Progress", title.LoadPanel.transform, Blank("Loading bar"));
         title.progressImage.fillAmount = 0;
     }
 

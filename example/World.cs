@@ -180,7 +180,7 @@ sealed partial class GameScene
         fox.AddComponent<RotateHill>().originOffset = new Vector3(0, 0.5f, 0);
         Anim(Obj("Model", fox.transform));
         var sound = Obj("Sound", fox.transform);
-        Audio(sound, Clip("Fox steps", 1));
+        Audio(sound, Clip("Fox steps", 1)).loop = true;
         sound.AddComponent<AnimalSoundController>();
         Obj("FoxDen", null, foxAt).AddComponent<SleepingPlace>().speciesTag = 1;
 

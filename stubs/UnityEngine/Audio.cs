@@ -24,7 +24,9 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool ignoreListenerPause;
         public bool loop;
-        [NonSerialized] bool playing, paused;
+        /// <summary>As in Unity, on by default: the source plays its clip when it first runs.</summary>
+        public bool playOnAwake = true;
+        [NonSerialized] bool playing, paused, ran;
         [NonSerialized] float position;
 
         public bool isPlaying => playing && !paused;
@@ -35,6 +37,11 @@ namespace UnityEngine
 
         protected internal override void EngineTick()
         {
+            if (!ran)
+            {
+                ran = true;
+                if (playOnAwake && clip != null && !playing) Play();
+            }
             if (!playing || paused || (AudioListener.pause && !ignoreListenerPause)) return;
             position += Time.unscaledDeltaTime * Math.Abs(pitch);
             float length = clip != null ? clip.length : 0f;

@@ -6,7 +6,15 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        /// <summary>A listener that throws is logged, and the others still run.</summary>
+        protected static void Call(System.Action listener)
+        {
+            try { listener(); }
+            catch (System.Exception e) { StandIn.Engine.LogError(e); }
+        }
+    }
 
     public class UnityEvent : UnityEventBase
     {
@@ -14,7 +22,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        public void Invoke() { foreach (var l in listeners.ToArray()) Call(() => l()); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -23,6 +31,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
+        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) Call(() => l(arg0)); }
     }
 }
