@@ -181,5 +181,4 @@ namespace UnityEngine.EventSystems
     public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 }
 
-namespace UnityEngine.UIElements { }
 namespace UnityEngine.UIElements { internal static class Namespace { } }

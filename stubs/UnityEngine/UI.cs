@@ -119,7 +119,9 @@ namespace TMPro
         [SerializeField] string content = "";
         public Color color = Color.white;
         public virtual string text { get => content; set => content = value ?? ""; }
-        string IScreenText.ScreenText => text;
+        /// <summary>The text, with its colour named unless it is the default white.</summary>
+        string IScreenText.ScreenText => text == "" || color == Color.white ? text
+            : text + (color == Color.red ? " (red)" : color == Color.green ? " (green)" : color == Color.black ? " (black)" : " (" + color + ")");
     }
 
     public class TextMeshProUGUI : TMP_Text { }
