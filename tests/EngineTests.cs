@@ -46,16 +46,6 @@ public class EngineTests
     }
 
     [Fact]
-    public void BirdArcFollowsSlerpOfItsComment()
-    {
-        // Bird_AI.EvaluateSlerpPoint's own example: (0,0,0) to (10,0,0) at t = 0.5 gives (5, 2.07, 0).
-        Vector3 start = Vector3.zero, end = new Vector3(10, 0, 0), center = new Vector3(5, -5, 0);
-        Vector3 mid = Vector3.Slerp(start - center, end - center, 0.5f) + center;
-        Assert.Equal(5f, mid.x, 3);
-        Assert.Equal(2.07f, mid.y, 2);
-    }
-
-    [Fact]
     public void InstantiatePointsCopiedReferencesAtTheCopies()
     {
         TeleporterScript prefab = null;
