@@ -174,8 +174,10 @@ sealed partial class GameScene
     {
         // The fox sleeps 30 units north-west of the village (beyond its flee distance of 20).
         var foxAt = Village + new Vector3(-21, 0, 21);
-        var fox = Animal("Fox", foxAt, 1, 100, new Vector3(0.8f, 1, 1.6f), 3.5f);
-        fox.AddComponent<Fox>().agent = fox.GetComponent<NavMeshAgent>();
+        var fox = Animal("Fox", foxAt, 1, 100, new Vector3(1, 1, 1.6f), 3.5f); // wider than the score rays are apart at 30 units
+        var foxAI = fox.AddComponent<Fox>();
+        foxAI.agent = fox.GetComponent<NavMeshAgent>();
+        foxAI.dayTimer = 180; // its day starts at 3 am, when it sleeps whatever its random bed time
         fox.AddComponent<FoxAnimation>();
         fox.AddComponent<RotateHill>().originOffset = new Vector3(0, 0.5f, 0);
         Anim(Obj("Model", fox.transform));
