@@ -326,21 +326,21 @@ namespace StandIn
         /// <summary>Frames for the given seconds of real (unscaled) time.</summary>
         public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds && !QuitRequested;) t += Tick();
+            for (float t = 0; seconds - t > 1e-4f && !QuitRequested;) t += Tick(seconds - t);
         }
 
         static DateTime lastFrameAt = DateTime.UtcNow;
 
-        /// <summary>One frame: paced in real time when RealTime is set, else FixedDeltaTime long.</summary>
-        static float Tick()
+        /// <summary>One frame, at most `most` long: paced in real time when RealTime is set, else FixedDeltaTime long.</summary>
+        static float Tick(float most = float.MaxValue)
         {
-            float dt = FixedDeltaTime;
+            float dt = Math.Min(FixedDeltaTime, most);
             if (RealTime)
             {
-                var wait = lastFrameAt.AddSeconds(FixedDeltaTime) - DateTime.UtcNow;
+                var wait = lastFrameAt.AddSeconds(dt) - DateTime.UtcNow;
                 if (wait > TimeSpan.Zero) Thread.Sleep(wait);
                 var now = DateTime.UtcNow;
-                dt = Math.Min(0.1f, (float)(now - lastFrameAt).TotalSeconds);
+                dt = Math.Min(Math.Min(0.1f, most), (float)(now - lastFrameAt).TotalSeconds);
                 lastFrameAt = now;
             }
             Step(dt);

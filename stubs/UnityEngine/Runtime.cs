@@ -115,6 +115,8 @@ namespace UnityEngine
                 string text = t.ScreenText;
                 if (!string.IsNullOrEmpty(text)) sb.AppendLine(Engine.PathOf(c.gameObject) + ": " + text);
             }
+            foreach (var l in Engine.ActiveComponents().OfType<Light>().Where(l => l.enabled))
+                sb.AppendLine("light " + Engine.PathOf(l.gameObject));
             foreach (var s in Engine.ActiveComponents().OfType<AudioSource>().Where(s => s.isPlaying && s.clip != null))
                 sb.AppendLine("sound " + s.clip.name + " (" + Engine.PathOf(s.gameObject) + ")");
             return sb.ToString();
