@@ -9,7 +9,13 @@ public static class Play
 {
     public static string DataPath { get; private set; }
     public static readonly List<string> Log = new List<string>();
-    static Play() => Debug.Logged += Log.Add;
+    static Play() => Engine.Output = new Recorder();
+
+    /// <summary>Keeps the lines the game logs.</summary>
+    sealed class Recorder : StringWriter
+    {
+        public override void WriteLine(string line) => Log.Add(line);
+    }
 
     /// <summary>Loads a scene of the example; a new data folder unless keepData.</summary>
     public static void Load(string scene, bool keepData = false)

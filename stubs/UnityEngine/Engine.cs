@@ -23,16 +23,14 @@ namespace StandIn
 
     public static class Engine
     {
-        static long serials;
-        internal static long NextSerial() => Interlocked.Increment(ref serials);
 
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
-        static readonly HashSet<Component> awoken = new HashSet<Component>(), started = new HashSet<Component>();
+        static readonly HashSet<Component> awoken = new HashSet<Component>(), enabledSent = new HashSet<Component>(), started = new HashSet<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
-        static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo, bool)> messageCache = new Dictionary<(Type, string), (MethodInfo, bool)>();
         static bool building;
         static string pendingScene;
         static SceneLoad pendingLoad;
@@ -51,18 +49,28 @@ namespace StandIn
 
         // ---- object registry -------------------------------------------------------------
 
-        internal static void Register(GameObject go) { lock (objects) objects.Add(go); }
+        internal static void Register(GameObject go) { objects.Add(go); version++; }
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => g.InScene).ToList();
-        internal static IEnumerable<Component> ActiveComponents() =>
-            components.Where(c => !c.destroyed && c.gameObject.InScene && c.gameObject.activeInHierarchy).ToList();
+
+        static long version, activeVersion = -1;
+        static List<Component> active = new List<Component>();
+
+        /// <summary>Components on objects active in the hierarchy, in creation order; rebuilt only after a change.</summary>
+        internal static IEnumerable<Component> ActiveComponents()
+        {
+            if (activeVersion != version)
+            {
+                active = components.Where(c => !c.destroyed && c.gameObject.InScene && c.gameObject.activeInHierarchy).ToList();
+                activeVersion = version;
+            }
+            return active;
+        }
 
         /// <summary>Takes an object and its children out of the scene: an asset that Instantiate copies.</summary>
-        public static void MakePrefab(GameObject go) => MarkAsset(go);
-
-        internal static void MarkAsset(GameObject go)
+        public static void MakePrefab(GameObject go)
         {
-            go.isAsset = true;
-            foreach (Transform c in go.transform) MarkAsset(c.gameObject);
+            foreach (var g in Hierarchy(go)) g.isAsset = true;
+            version++;
         }
 
         /// <summary>Runs the build with the messages held back, as while a scene is built.</summary>
@@ -74,32 +82,38 @@ namespace StandIn
             finally { building = was; }
         }
 
-        internal static void WakeHierarchy(GameObject go)
-        {
-            if (building || !go.InScene || !go.activeInHierarchy) return;
-            foreach (var c in Hierarchy(go).Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList())) Wake(c);
-        }
-
         internal static void Added(Component c)
         {
             components.Add(c);
+            version++;
             if (!building && c.gameObject.InScene && c.gameObject.activeInHierarchy) Wake(c);
         }
 
+        /// <summary>Awake once; then OnEnable (and the engine part's EngineEnable) if it is not already enabled.</summary>
         static void Wake(Component c)
         {
             if (c.destroyed) return;
             if (awoken.Add(c)) Send(c, "Awake");
-            if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy) Send(c, "OnEnable");
+            if ((c is not Behaviour b || b.enabled) && !c.destroyed && c.gameObject.activeInHierarchy && enabledSent.Add(c))
+            {
+                c.EngineEnable();
+                Send(c, "OnEnable");
+            }
+        }
+
+        static void Unwake(Component c)
+        {
+            if (enabledSent.Remove(c)) Send(c, "OnDisable");
         }
 
         internal static void ActiveChanged(GameObject go, bool active)
         {
+            version++;
             if (building || !go.InScene) return;
             foreach (var c in Hierarchy(go).SelectMany(g => g.components.ToList()))
             {
                 if (active && c.gameObject.activeInHierarchy) Wake(c);
-                else if (!active && c is Behaviour b && b.enabled && awoken.Contains(c)) Send(c, "OnDisable");
+                else if (!active) Unwake(c);
             }
         }
 
@@ -107,7 +121,7 @@ namespace StandIn
         {
             if (building) return;
             if (enabled) Wake(b);
-            else if (awoken.Contains(b)) Send(b, "OnDisable");
+            else Unwake(b);
         }
 
         static IEnumerable<GameObject> Hierarchy(GameObject go)
@@ -121,23 +135,20 @@ namespace StandIn
         public static void Send(Component c, string message, params object[] args)
         {
             if (c is not MonoBehaviour) return;
-            var m = FindMessage(c.GetType(), message);
+            var (m, takesArgument) = FindMessage(c.GetType(), message);
             if (m == null) return;
-            try { m.Invoke(c, m.GetParameters().Length == 0 ? null : args); }
+            try { m.Invoke(c, takesArgument ? args : null); }
             catch (TargetInvocationException e) { LogError(e.InnerException); }
         }
 
-        static MethodInfo FindMessage(Type type, string message)
+        static (MethodInfo, bool) FindMessage(Type type, string message)
         {
-            lock (messageCache)
-            {
-                if (messageCache.TryGetValue((type, message), out var found)) return found;
-                MethodInfo m = null;
-                for (var t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
-                return messageCache[(type, message)] = m;
-            }
+            if (messageCache.TryGetValue((type, message), out var found)) return found;
+            MethodInfo m = null;
+            for (var t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
+            return messageCache[(type, message)] = (m, m != null && m.GetParameters().Length == 1);
         }
 
         internal static void LogError(Exception e)
@@ -170,19 +181,19 @@ namespace StandIn
             else if (obj is Component c)
             {
                 if (c is Transform) { DestroyNow(c.gameObject); return; }
-                if (c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy && awoken.Contains(c)) Send(c, "OnDisable");
+                Unwake(c);
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
             else obj.destroyed = true;
+            version++;
         }
 
         internal static void Prune()
         {
             objects.RemoveAll(g => g.destroyed);
             components.RemoveAll(c => c.destroyed);
-            awoken.RemoveWhere(c => c.destroyed);
-            started.RemoveWhere(c => c.destroyed);
+            foreach (var set in new[] { awoken, enabledSent, started }) set.RemoveWhere(c => c.destroyed);
         }
 
         internal static AsyncOperation RequestLoad(string name, bool async)
@@ -217,9 +228,7 @@ namespace StandIn
             Prune();
             SceneName = name;
             int first = components.Count;
-            building = true;
-            try { build(); }
-            finally { building = false; }
+            Building(() => { build(); return 0; });
             foreach (var c in components.Skip(first).ToList())
                 if (c.gameObject.InScene && c.gameObject.activeInHierarchy) Wake(c);
         }
@@ -232,11 +241,6 @@ namespace StandIn
             coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var co in coroutines.Where(c => c.owner == (object)owner)) co.finished = true;
         }
 
         static void Advance(Coroutine co)
@@ -285,7 +289,7 @@ namespace StandIn
             Time.Advance(dt);
             var live = ActiveComponents();
             foreach (var c in live)
-                if (c is Behaviour b && b.enabled && awoken.Contains(c) && started.Add(c) && !c.destroyed) Send(c, "Start");
+                if (c is Behaviour && Runs(c) && awoken.Contains(c) && started.Add(c)) Send(c, "Start");
             Physics.Step();
             foreach (var c in live) if (Runs(c)) c.EngineTick();
             foreach (var c in live) if (Runs(c) && started.Contains(c)) Send(c, "Update");
@@ -373,11 +377,11 @@ namespace StandIn
         /// <summary>Carries out one player command; timed ones run their frames.</summary>
         public static void Command(string line)
         {
-            string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0 || w[0].StartsWith("#")) return;
             string arg(int i) => i < w.Length ? w[i] : "";
             float num(int i) => float.Parse(arg(i), CultureInfo.InvariantCulture);
-            string rest = line.Trim().Substring(w[0].Length).Trim(); // a path may hold spaces
+            string rest = string.Join(" ", w[1..]); // a path may hold spaces
             try
             {
                 switch (w[0])
@@ -390,21 +394,17 @@ namespace StandIn
                         keys.ForEach(k => Input.Hold(k, false));
                         break;
                     case "axis":
-                        string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        string axis = string.Join(" ", a[1..^2]); // "Mouse X" has a space
-                        Input.axes[axis] = float.Parse(a[^2], CultureInfo.InvariantCulture);
-                        Run(float.Parse(a[^1], CultureInfo.InvariantCulture));
+                        string axis = string.Join(" ", w[1..^2]); // "Mouse X" has a space
+                        Input.axes[axis] = num(w.Length - 2);
+                        Run(num(w.Length - 1));
                         Input.axes.Remove(axis);
                         break;
                     case "mouse": Input.mouseDown.Add(int.Parse(arg(1))); Tick(); break;
                     case "scroll": Input.mouseScrollDelta = new Vector2(0, num(1)); Tick(); break;
-                    case "pointer":
-                        string[] p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        Input.mousePosition = new Vector3(float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture), 0);
-                        break;
+                    case "pointer": Input.mousePosition = new Vector3(num(1), num(2), 0); break;
                     case "click": Target<IClickable>(rest).Click(); Tick(); break;
-                    case "type": Target<ISettable>(arg(1)).Set(arg(2)); Tick(); break;
-                    case "set": Target<ISettable>(arg(1)).Set(arg(2)); Tick(); break;
+                    case "type":
+                    case "set": Target<ISettable>(arg(1)).Set(string.Join(" ", w[2..])); Tick(); break;
                     case "hover": Pointer(rest, enter: true); break;
                     case "unhover": Pointer(rest, enter: false); break;
                     case "wait": Run(num(1)); break;
@@ -441,15 +441,16 @@ namespace StandIn
         {
             var found = FindPath(path).GetComponent<T>();
             if (found == null) throw new ArgumentException(path + " has no " + typeof(T).Name);
+            if (found is Behaviour b && !b.enabled) throw new ArgumentException(path + " is not enabled");
             return found;
         }
 
         /// <summary>An active object by its path from a root, or by the end of that path.</summary>
         public static GameObject FindPath(string path)
         {
-            var active = SceneObjects().Where(g => g.activeInHierarchy).ToList();
-            return active.FirstOrDefault(g => PathOf(g) == path)
-                ?? active.FirstOrDefault(g => PathOf(g).EndsWith("/" + path))
+            var paths = SceneObjects().Where(g => g.activeInHierarchy).Select(g => (g, path: PathOf(g))).ToList();
+            return paths.FirstOrDefault(p => p.path == path).g
+                ?? paths.FirstOrDefault(p => p.path.EndsWith("/" + path)).g
                 ?? throw new ArgumentException("No active object at " + path);
         }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         [NonSerialized] string objectName = "";
         [NonSerialized] internal bool destroyed;
-        [NonSerialized] internal readonly long serial = Engine.NextSerial();
 
         public virtual string name { get => objectName; set => objectName = value; }
 
@@ -20,7 +19,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !Dead(o);
         public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
-        public override int GetHashCode() => serial.GetHashCode();
+        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
@@ -100,7 +99,6 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => tag == t;
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
@@ -124,9 +122,6 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -138,7 +133,6 @@ namespace UnityEngine
         public override string name { get => owner.name; set => owner.name = value; }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public bool CompareTag(string t) => owner.tag == t;
 
@@ -170,6 +164,8 @@ namespace UnityEngine
 
         /// <summary>Called by the stand-in's frame loop for engine parts that act each frame.</summary>
         internal protected virtual void EngineTick() { }
+        /// <summary>Called when the part starts running: first active (and enabled), and again after it was off.</summary>
+        internal protected virtual void EngineEnable() { }
         internal protected virtual void EngineLateTick() { }
     }
 
@@ -192,7 +188,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -231,7 +226,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)]

@@ -14,12 +14,10 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
 
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
@@ -98,9 +96,8 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; private set; }
 
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 
         /// <summary>The renderer's stand-in: the scene, the main camera, and every visible UI text with its path.</summary>
         public static string Show()
@@ -146,22 +143,13 @@ namespace UnityEngine
                 ? s
                 : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".photo-game");
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/');
-        public static bool isPlaying => true;
         /// <summary>Ends the run at the end of the frame, after OnApplicationQuit reaches every behaviour.</summary>
         public static void Quit() => Engine.quitPending = true;
     }
 
     public static class Debug
     {
-        public static event Action<string> Logged;
-        public static void Log(object message)
-        {
-            string s = message?.ToString() ?? "Null";
-            Engine.Output.WriteLine(s);
-            Logged?.Invoke(s);
-        }
-        public static void LogWarning(object message) => Log(message);
-        public static void LogError(object message) => Log(message);
+        public static void Log(object message) => Engine.Output.WriteLine(message?.ToString() ?? "Null");
     }
 }
 

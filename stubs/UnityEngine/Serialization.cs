@@ -71,7 +71,7 @@ namespace UnityEngine
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
             if (pose is (Vector3 p, Quaternion r)) { copy.transform.position = p; copy.transform.rotation = r; }
             if (parent != null) copy.transform.SetParent(parent, worldPositionStays || pose != null);
-            Engine.WakeHierarchy(copy);
+            Engine.ActiveChanged(copy, true);
             return original is Component ? map[original] : copy;
         }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get => parentValue; set => SetParent(value, true); }
-        public Transform root => parentValue == null ? this : parentValue.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -30,7 +29,7 @@ namespace UnityEngine
             parentValue?.children.Remove(this);
             parentValue = newParent;
             newParent?.children.Add(this);
-            if (newParent != null && newParent.gameObject.isAsset) Engine.MarkAsset(gameObject);
+            if (newParent != null && newParent.gameObject.isAsset) Engine.MakePrefab(gameObject);
             if (worldPositionStays)
             {
                 position = pos;
@@ -58,13 +57,11 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -79,12 +76,6 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         /// <summary>Turns by Euler degrees about the transform's own axes.</summary>
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-
-        public void LookAt(Vector3 target)
-        {
-            Vector3 d = target - position;
-            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d);
-        }
 
         /// <summary>A descendant by a path of names ("a/b/c"), inactive ones included.</summary>
         public Transform Find(string path)
