@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Kit;
 
@@ -216,28 +217,18 @@ sealed partial class GameScene
         shop = page.gameObject.AddComponent<UpgradesScript>();
         shop.playerUpgrades = upgrades;
         shop.photoTaker = photoTaker;
-        var row = Ui("CameraRoll", page).transform;
-        shop.newRollAmount = Tmp("Amount", row);
-        shop.rollPrice = Tmp("Price", row);
-        shop.rollBuyButton = Btn("Buy", row, "Buy", shop.buyCamRoll);
-        row = Ui("Zoom", page).transform;
-        shop.newZoomAmount = Tmp("Amount", row);
-        shop.zoomPrice = Tmp("Price", row);
-        shop.zoomBuyButton = Btn("Buy", row, "Buy", shop.buyZoom);
-        row = Ui("Flash", page).transform;
-        shop.flashPrice = Tmp("Price", row);
-        shop.flashBuyButton = Btn("Buy", row, "Buy", shop.buyFlash);
-        row = Ui("Shutter", page).transform;
-        shop.newShutterTime = Tmp("Time", row);
-        shop.shutterPrice = Tmp("Price", row);
-        shop.shutterBuyButton = Btn("Buy", row, "Buy", shop.buyShutter);
-        row = Ui("Speed", page).transform;
-        shop.newSpeed = Tmp("Amount", row);
-        shop.speedPrice = Tmp("Price", row);
-        shop.speedBuyButton = Btn("Buy", row, "Buy", shop.buySpeed);
-        row = Ui("Clock", page).transform;
-        shop.clockPrice = Tmp("Price", row);
-        shop.clockBuyButton = Btn("Buy", row, "Buy", shop.buyClock);
+        // A shop row: its detail text (if it has one), its price and its Buy button.
+        static (TextMeshProUGUI, TextMeshProUGUI, Button) Row(Transform page, string name, string detail, UnityAction buy)
+        {
+            var row = Ui(name, page).transform;
+            return (detail == null ? null : Tmp(detail, row), Tmp("Price", row), Btn("Buy", row, "Buy", buy));
+        }
+        (shop.newRollAmount, shop.rollPrice, shop.rollBuyButton) = Row(page, "CameraRoll", "Amount", shop.buyCamRoll);
+        (shop.newZoomAmount, shop.zoomPrice, shop.zoomBuyButton) = Row(page, "Zoom", "Amount", shop.buyZoom);
+        (_, shop.flashPrice, shop.flashBuyButton) = Row(page, "Flash", null, shop.buyFlash);
+        (shop.newShutterTime, shop.shutterPrice, shop.shutterBuyButton) = Row(page, "Shutter", "Time", shop.buyShutter);
+        (shop.newSpeed, shop.speedPrice, shop.speedBuyButton) = Row(page, "Speed", "Amount", shop.buySpeed);
+        (_, shop.clockPrice, shop.clockBuyButton) = Row(page, "Clock", null, shop.buyClock);
 
         // The ShowExplanations before AreaRequirements, whose Start sets their requirements.
         page = Ui("AreasPage", screen).transform;

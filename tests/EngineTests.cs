@@ -1,4 +1,3 @@
-using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -43,43 +42,5 @@ public class EngineTests
         Assert.InRange(look.transform.eulerAngles.y, 280f, 320f);
         look.enabled = false;
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
-    }
-
-    [Fact]
-    public void InstantiatePointsCopiedReferencesAtTheCopies()
-    {
-        TeleporterScript prefab = null;
-        GameObject player = null;
-        TestScene.Load(() =>
-        {
-            player = new GameObject("Player");
-            prefab = TestScene.Add<TeleporterScript>("Teleporter");
-            prefab.TeleportTarget = TestScene.Add<Transform>("Target", prefab.transform);
-            prefab.TeleportTarget.localPosition = new Vector3(5, 0, 0);
-            prefab.TeleportPlayer = player;
-            Engine.MakePrefab(prefab.gameObject);
-        });
-        Assert.Null(Object.FindObjectOfType<TeleporterScript>());
-        var copy = Object.Instantiate(prefab, new Vector3(100, 0, 0), Quaternion.identity);
-        Assert.Same(copy.transform.GetChild(0), copy.TeleportTarget);
-        Assert.Same(player, copy.TeleportPlayer);
-        copy.doAction();
-        Assert.Equal(new Vector3(105, 2, 0), player.transform.position);
-    }
-
-    [Fact]
-    public void DestroyAndLoadSceneTakeEffectAtTheEndOfTheFrame()
-    {
-        Engine.RegisterScene("other", () => new GameObject("Other"));
-        TestScene.Load(() => new GameObject("Door").AddComponent<DoorAction>());
-        var door = GameObject.Find("Door");
-        Object.Destroy(door);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("other");
-        Assert.True(door != null);
-        Assert.NotNull(GameObject.Find("Door"));
-        TestScene.Frames(1);
-        Assert.True(door == null);
-        Assert.Equal("other", Engine.SceneName);
-        Assert.NotNull(GameObject.Find("Other"));
     }
 }

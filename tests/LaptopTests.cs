@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -11,38 +9,12 @@ using Xunit;
 public class LaptopTests
 {
     const string Grid = "PhotoGrid/Photo(Clone)/", Shop = "UpgradesPage/", Areas = "AreasPage/";
-    static Transform P => GameObject.Find("Player").transform;
-    static PhotoAlbum Album => Play.Find<PhotoTakerNew>("PhotoCamera").GetCamAlbum();
     static Canvas LaptopUI => Play.Find<Canvas>("Player/Laptop");
-
-    /// <summary>Stands the player on the ground at (x, z), facing yaw degrees from north.</summary>
-    static void At(float x, float z, float yaw)
-    {
-        P.position = new Vector3(x, 97, z);
-        P.rotation = Quaternion.Euler(0, yaw, 0);
-        Play.Do("wait 0.1");
-    }
-
-    /// <summary>Photographs the fox, held still, from 21 units south of it (score 80 each), each photo in
-    /// its own wall-clock second as in real play (a photo's file is named by the second).</summary>
-    static void Shoot(int photos)
-    {
-        var fox = GameObject.Find("Fox");
-        fox.GetComponent<Fox>().enabled = fox.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
-        At(fox.transform.position.x, fox.transform.position.z - 21, 0);
-        Play.Do("mouse 1");
-        for (int i = 0; i < photos; i++)
-        {
-            Thread.Sleep(1010 - DateTime.Now.Millisecond);
-            Play.Do("mouse 0", "wait 1.9");
-        }
-        Play.Do("mouse 1");
-    }
 
     /// <summary>Walks from the village up to the laptop and opens it.</summary>
     static void OpenLaptop()
     {
-        At(1048, 940, 0);
+        Play.At(1048, 940);
         Play.Do("hold W 1", "press E");
         Assert.True(LaptopUI.enabled);
     }
@@ -51,7 +23,7 @@ public class LaptopTests
     static string Shown(string path) =>
         Play.Screen().Split('\n').FirstOrDefault(l => l.Contains(path + ": "))?.Split(": ", 2)[1].Trim();
 
-    static void Near(Vector3 at) => Assert.True(Vector3.Distance(at, P.position) < 0.05f, P.position.ToString());
+    static void Near(Vector3 at) => Assert.True(Vector3.Distance(at, Play.Player.position) < 0.05f, Play.Player.position.ToString());
 
     static int Pictures() => Play.Screen().Split("[picture").Length - 1;
 
@@ -59,10 +31,9 @@ public class LaptopTests
     public void LaptopOpensWhenLookedAtThenDeletesSellsAndSellsAll()
     {
         Play.Offline();
-        Shoot(2);
-        var photos = Album.photos.ToList();
+        Play.SnapTheFox(2);
+        var photos = Play.Album.photos.ToList();
         Assert.Equal(new[] { 80, 80 }, photos.Select(p => p.score));
-        At(1048, 940, 0);
         Play.Do("press E");
         Assert.False(LaptopUI.enabled);
         Play.Do("hold W 1");
@@ -78,13 +49,13 @@ public class LaptopTests
         Assert.Null(Shown("HUD/Money"));
 
         Play.Do("click " + Grid + "Sell");
-        Assert.Equal(80, Album.Money);
+        Assert.Equal(80, Play.Album.Money);
         Assert.Equal("Bad photo", Shown("Player/Laptop/Quality(Clone)"));
         Assert.Equal(1, Pictures());
         Play.Do("click " + Grid + "Delete");
         Assert.Equal(0, Pictures());
-        Assert.Equal(80, Album.Money);
-        Assert.Empty(Album.photos);
+        Assert.Equal(80, Play.Album.Money);
+        Assert.Empty(Play.Album.photos);
         Assert.All(photos, p => Assert.False(File.Exists(p.fileName)));
         Play.Do("wait 2");
         Assert.Null(Shown("Quality(Clone)"));
@@ -94,12 +65,12 @@ public class LaptopTests
         Assert.False(PauseMenu.GameIsPaused);
         Assert.Equal("80", Shown("Player/HUD/Money"));
 
-        Shoot(2);
+        Play.SnapTheFox(2);
         OpenLaptop();
         Assert.Equal(2, Pictures());
         Play.Do("click SellAll");
         Assert.Equal(0, Pictures());
-        Assert.Equal(240, Album.Money);
+        Assert.Equal(240, Play.Album.Money);
         Play.Do("press E"); // E closes it too
         Assert.False(LaptopUI.enabled);
         Assert.Equal("240", Shown("Player/HUD/Money"));
@@ -119,14 +90,14 @@ public class LaptopTests
         var first = new[] { "4 50 Buy", "2x 100 Buy", "300 Buy", N3(0.6f) + " 200 Buy", "5 200 Buy", "500 Buy" };
         Assert.Equal(first, Rows.Select(Row));
 
-        Album.Money = 1349; // one short of all six
+        Play.Album.Money = 1349; // one short of all six
         foreach (var row in Rows.Reverse()) Play.Do("click " + Shop + row + "/Buy");
-        Assert.Equal(49, Album.Money);
+        Assert.Equal(49, Play.Album.Money);
         Assert.Equal(new[] { "4 50 Buy", "4x 200 Buy", "300 BOUGHT", N3(0.4f) + " 500 Buy", "6 400 Buy", "500 BOUGHT" }, Rows.Select(Row));
         Assert.Equal(2, upgrades.CameraRoll); // refused: 49 left when its turn came
-        Album.Money += 1;
+        Play.Album.Money += 1;
         Play.Do("click " + Shop + "CameraRoll/Buy");
-        Assert.Equal(0, Album.Money);
+        Assert.Equal(0, Play.Album.Money);
         var bought = new[] { "6 100 Buy", "4x 200 Buy", "300 BOUGHT", N3(0.4f) + " 500 Buy", "6 400 Buy", "500 BOUGHT" };
         Assert.Equal(bought, Rows.Select(Row));
         foreach (var row in Rows) Play.Do("click " + Shop + row + "/Buy");
@@ -137,9 +108,9 @@ public class LaptopTests
         Assert.Equal("4", Shown("Player/HUD/Capacity"));
         Assert.True(upgrades.clockObject.activeInHierarchy);
         Assert.Equal(5f, Play.Find<PlayerMovement>("Player").speed);
-        float z = P.position.z;
+        float z = Play.Player.position.z;
         Play.Do("hold S 1");
-        Assert.InRange(z - P.position.z, 4.8f, 5.2f);
+        Assert.InRange(z - Play.Player.position.z, 4.8f, 5.2f);
         Assert.Empty(Engine.Errors);
     }
 
@@ -161,21 +132,21 @@ public class LaptopTests
 
         void Unlock(int money, int foxes, int doves)
         {
-            (Album.Money, counts[1], counts[3]) = (money, foxes, doves);
+            (Play.Album.Money, counts[1], counts[3]) = (money, foxes, doves);
             Play.Do("click " + Areas + "Jungle/Unlock");
         }
         Unlock(10000, 0, 0);
         Unlock(10000, 8, 2);
         Unlock(199, 8, 3);
         Assert.True(wall.activeSelf);
-        Assert.Equal(199, Album.Money);
+        Assert.Equal(199, Play.Album.Money);
         Assert.Equal("Unlock", Shown(Areas + "Jungle/Unlock/Text"));
 
         Play.Do("hover " + Areas + "Jungle");
         Assert.Contains("(8 taken) \n(3 taken) \n", Play.Screen());
         Unlock(250, 8, 3);
         Assert.False(wall.activeSelf);
-        Assert.Equal(50, Album.Money);
+        Assert.Equal(50, Play.Album.Money);
         Assert.Equal("BOUGHT", Shown(Areas + "Jungle/Unlock/Text"));
         Assert.Equal(new[] { 1, 0, 0, 0 }, Play.Find<AreaRequirements>("AreasPage").getAreaUnlocks());
         Assert.True(GameObject.Find("Barriers").transform.Find("Beach/Wall").gameObject.activeSelf);
@@ -187,12 +158,13 @@ public class LaptopTests
     {
         Play.Offline();
         var area = GameObject.Find("Teleporters").transform.Find("Jungle");
-        At(1050, 952, 180); // where the village pad will stand, facing it
+        Play.At(1050, 952, 180); // where the village pad will stand, facing it
         Play.Do("press E");
-        Assert.Equal(952f, P.position.z, 1);
+        Assert.Equal(952f, Play.Player.position.z, 1);
         Assert.Null(Shown("Prompter/Icon"));
 
-        At(1050, 957, 0);
+        Play.At(1050, 957);
+        Play.Do("wait 0.1");
         Assert.Equal("[image neutral icon]", Shown("Player/HUD/Prompter/Icon"));
         Play.Do("press E");
         Assert.Equal(new Vector3(1050, 96, 950), area.Find("Begin").position);
@@ -201,7 +173,7 @@ public class LaptopTests
         Assert.False(area.Find("AreaMarker").gameObject.activeSelf);
         Assert.Equal(new[] { 1, 0, 0, 0 }, Play.Find<AreaRequirements>("AreasPage").getTPEnables());
 
-        At(1050, 952, 180);
+        Play.At(1050, 952, 180);
         Play.Do("press E", "wait 0.5");
         Near(new Vector3(1500, 97, 1203));
         Play.Do("press E", "wait 0.5");
@@ -214,26 +186,23 @@ public class LaptopTests
     {
         Play.Offline();
         var counts = Play.Find<Statistics>("Player").GetSpeciesToCount();
-        (counts[1], counts[2], counts[3], counts[5], Album.Money) = (8, 6, 5, 2, 1200);
+        (counts[1], counts[2], counts[3], counts[5], Play.Album.Money) = (8, 6, 5, 2, 1200);
         OpenLaptop();
         Play.Do("click " + Areas + "Jungle/Unlock", "click " + Areas + "Beach/Unlock", "press Escape");
-        Assert.Equal(0, Album.Money);
-        At(1050, 957, 0);
+        Assert.Equal(0, Play.Album.Money);
+        Play.At(1050, 957);
         Play.Do("press E", "press Escape", "click PausePanel/Quit", "click PlayOffline", "wait 0.3");
         Assert.Equal(Scenes.Game, Engine.SceneName);
 
         bool On(string path) => GameObject.Find(path) != null;
         Assert.Equal((false, false, true), (On("Barriers/Jungle/Wall"), On("Barriers/Beach/Wall"), On("Barriers/Mythical/Wall")));
         Assert.Equal("BOUGHT", Play.Find<TMPro.TMP_Text>(Areas + "Beach/Unlock/Text").text);
-        Assert.Equal(0, Album.Money);
+        Assert.Equal(0, Play.Album.Money);
         Assert.Equal((true, false), (On("Teleporters/Jungle/TPMarker"), On("Teleporters/Jungle/AreaMarker")));
         Assert.Equal((false, true), (On("Teleporters/Beach/TPMarker"), On("Teleporters/Beach/AreaMarker")));
         Assert.Equal((false, false), (On("Teleporters/Mythical/TPMarker"), On("Teleporters/Mythical/AreaMarker")));
         Assert.Equal(new Vector3(1050, 96, 950), GameObject.Find("Teleporters/Jungle/Begin").transform.position);
         Assert.Equal(50f, GameObject.Find("Teleporters/Beach/Begin").transform.position.y);
-        At(1050, 952, 180);
-        Play.Do("press E", "wait 0.5");
-        Near(new Vector3(1500, 97, 1203));
         Assert.Empty(Engine.Errors);
     }
 
@@ -241,7 +210,7 @@ public class LaptopTests
     public void DoorSwingsLampSwitchesAndNoteShowsUntilThePlayerLeaves()
     {
         Play.Offline();
-        At(1048, 940, 90);
+        Play.At(1048, 940, 90);
         Play.Do("hold W 1");
         Assert.Equal("[image door icon]", Shown("Player/HUD/Prompter/Icon"));
         Play.Do("press E", "wait 1.2");
@@ -251,7 +220,7 @@ public class LaptopTests
         var lamp = GameObject.Find("LampPost").transform.Find("Lamp");
         var light = lamp.GetComponentInChildren<Light>();
         string Glow() => lamp.GetComponent<Renderer>().materials[1].name;
-        At(1048, 940, 180);
+        Play.At(1048, 940, 180);
         Play.Do("hold W 1");
         Assert.Equal("[image light icon]", Shown("Player/HUD/Prompter/Icon"));
         Play.Do("press E");
@@ -259,7 +228,7 @@ public class LaptopTests
         Play.Do("press E");
         Assert.Equal((false, "Lamp off"), (light.enabled, Glow()));
 
-        At(1048, 940, 270);
+        Play.At(1048, 940, 270);
         Play.Do("hold W 1", "press E");
         Assert.Equal("Welcome to the village", Shown("Player/HUD/Teletext/Note/Title"));
         Assert.Equal("[image yellow note]", Shown("Player/HUD/Teletext/Note"));

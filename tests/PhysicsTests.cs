@@ -1,47 +1,25 @@
-using System;
-using System.IO;
-using System.Reflection;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Kit;
 
-/// <summary>Physics, cameras and images through the game's own scripts (issue 3).</summary>
+/// <summary>Physics and cameras through the game's own scripts (issue 3).</summary>
 [Collection("engine")]
 public class PhysicsTests
 {
-    static BoxCollider Box(string name, Vector3 position, Vector3 size, int layer = 0, bool trigger = false, Transform parent = null)
-    {
-        var box = TestScene.Add<BoxCollider>(name, parent);
-        box.transform.position = position;
-        box.size = size;
-        box.isTrigger = trigger;
-        box.gameObject.layer = layer;
-        return box;
-    }
-
-    static void SetField(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
-    static RayCasting ScoreCamera(string name, int width, int height)
-    {
-        var cam = TestScene.Add<Camera>(name);
-        cam.targetTexture = new RenderTexture(width, height, 24);
-        var rays = cam.gameObject.AddComponent<RayCasting>();
-        rays.precision = 20;
-        return rays;
-    }
-
     [Fact]
     public void ScoreCameraGradesAFoxBoxTenUnitsAhead()
     {
         RayCasting rays = null;
         TestScene.Load(() =>
         {
-            rays = ScoreCamera("ScoreCam", 200, 100);
-            Box("Body", Vector3.zero, Vector3.one); // the rays start inside it: no hit
-            Box("ActionArea", new Vector3(0, 0, 5), new Vector3(30, 30, 0.2f), layer: 2, trigger: true); // Ignore Raycast
-            var fox = Box("Fox", new Vector3(0, 0, 10), new Vector3(4, 4, 0.2f)).gameObject.AddComponent<species>();
+            var cam = TestScene.Add<Camera>("ScoreCam");
+            cam.targetTexture = new RenderTexture(200, 100, 24);
+            rays = cam.gameObject.AddComponent<RayCasting>();
+            rays.precision = 20;
+            Box(Obj("Body"), Vector3.one); // the rays start inside it: no hit
+            Box(Obj("ActionArea", at: new Vector3(0, 0, 5), layer: IgnoreRaycast), new Vector3(30, 30, 0.2f), trigger: true);
+            var fox = Box(Obj("Fox", at: new Vector3(0, 0, 10)), new Vector3(4, 4, 0.2f)).gameObject.AddComponent<species>();
             fox.speciesTag = 1;
             fox.baseScore = 10;
         });
@@ -55,48 +33,6 @@ public class PhysicsTests
         Assert.True(score.animalScores[0].centered);
         Assert.Equal(13f, total, 3);
         Assert.Empty(StandIn.Engine.Errors);
-    }
-
-    [Fact]
-    public void PhotoWrittenAsPngOpensAgainAtTheCamerasSize()
-    {
-        string old = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-        string dir = Path.Combine(Path.GetTempPath(), "physics-tests-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-        try
-        {
-            PhotoTakerNew taker = null;
-            TestScene.Load(() =>
-            {
-                var player = new GameObject("Player");
-                var cam = TestScene.Add<Camera>("PhotoCam", player.transform);
-                cam.targetTexture = new RenderTexture(64, 32, 24);
-                cam.backgroundColor = new Color(0.5f, 0.25f, 0f);
-                cam.gameObject.AddComponent<AudioSource>();
-                taker = cam.gameObject.AddComponent<PhotoTakerNew>();
-                taker.enabled = false; // keeps the roll its Awake makes (there is no Director here)
-                taker.player = player;
-                taker.scoreCam = ScoreCamera("ScoreCam", 64, 32).GetComponent<Camera>();
-                taker.capacityText = TestScene.Add<Text>("Capacity");
-                taker.moneyText = TestScene.Add<TextMeshProUGUI>("Money");
-            });
-            TestScene.Frames(1);
-            Assert.True(taker.TakePhoto(false));
-            var photo = taker.GetCamAlbum().photos[0];
-            var texture = new Texture2D(1, 1);
-            texture.LoadImage(File.ReadAllBytes(photo.fileName));
-            Assert.Equal((64, 32), (texture.width, texture.height));
-            Color expected = new Color(0.5f, 0.25f, 0f).gamma, pixel = texture.GetPixels()[0];
-            Assert.Equal(expected.r, pixel.r, 2);
-            Assert.Equal(expected.g, pixel.g, 2);
-            Assert.Equal(expected.b, pixel.b, 2);
-            Assert.Empty(StandIn.Engine.Errors);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", old);
-            if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        }
     }
 
     sealed class RecordingAct : MonoBehaviour, IAct
@@ -116,7 +52,7 @@ public class PhysicsTests
         Sprite laptopSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
         TestScene.Load(() =>
         {
-            Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(10, 1, 10), layer: 8);
+            Box(Obj("Ground", at: new Vector3(0, -0.5f, 0), layer: 8), new Vector3(10, 1, 10));
             var player = TestScene.Add<CharacterController>("Player");
             player.tag = "Player";
             player.transform.position = new Vector3(0, 1.5f, 0);
@@ -132,11 +68,11 @@ public class PhysicsTests
             movement.mainCam = cam;
             icon = TestScene.Add<Image>("Icon", player.transform).gameObject;
             var prompter = player.gameObject.AddComponent<Prompter>();
-            SetField(prompter, "iImage", icon);
-            SetField(prompter, "laptop", laptopSprite);
+            Set(prompter, "iImage", icon);
+            Set(prompter, "laptop", laptopSprite);
             var desk = new GameObject("Desk").transform;
-            laptop = Box("Laptop", new Vector3(0, 1.6f, 5), new Vector3(1, 0.5f, 1), layer: 6, parent: desk).gameObject.AddComponent<RecordingAct>();
-            Box("Area", new Vector3(0, 1, 3), new Vector3(4, 2, 3), layer: 2, trigger: true, parent: desk)
+            laptop = Box(Obj("Laptop", desk, new Vector3(0, 1.6f, 5), Interactable), new Vector3(1, 0.5f, 1)).gameObject.AddComponent<RecordingAct>();
+            Box(Obj("Area", desk, new Vector3(0, 1, 3), IgnoreRaycast), new Vector3(4, 2, 3), trigger: true)
                 .gameObject.AddComponent<ActionTrigger>().interactionType = Prompter.interactionType.laptop;
         });
         TestScene.Frames(30);

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using StandIn;
 using UnityEngine;
+using UnityEngine.AI;
 
 /// <summary>Runs the example's scenes as a player would: a fresh data folder, typed commands, the screen.</summary>
 public static class Play
@@ -17,8 +19,8 @@ public static class Play
         public override void WriteLine(string line) => Log.Add(line);
     }
 
-    /// <summary>Loads a scene of the example; a new data folder unless keepData.</summary>
-    public static void Load(string scene, bool keepData = false)
+    /// <summary>The static state a new run starts with, and a new data folder unless keepData.</summary>
+    public static void Reset(bool keepData = false)
     {
         if (!keepData || DataPath == null)
         {
@@ -30,16 +32,22 @@ public static class Play
         PauseMenu.GameIsPaused = false;
         Engine.Errors.Clear();
         Log.Clear();
+    }
+
+    /// <summary>Loads a scene of the example; a new data folder unless keepData.</summary>
+    public static void Load(string scene, bool keepData = false)
+    {
+        Reset(keepData);
         Scenes.Register();
         Engine.LoadScene(scene);
     }
 
-    /// <summary>A new offline game in the game scene, as PlayOffline leaves it.</summary>
-    public static void Offline(bool keepData = false)
+    /// <summary>A new offline game in the scene after wait seconds (PlayOffline leaves the game scene so after 0.2 s).</summary>
+    public static void Offline(string scene = Scenes.Game, float wait = 0.2f, bool keepData = false)
     {
         WebPlayerData.online = false;
-        Load(Scenes.Game, keepData);
-        Do("wait 0.2");
+        Load(scene, keepData);
+        if (wait > 0) Do("wait " + wait);
     }
 
     public static void Do(params string[] commands)
@@ -49,4 +57,33 @@ public static class Play
 
     public static T Find<T>(string path) => Engine.FindPath(path).GetComponent<T>();
     public static string Screen() => UnityEngine.Screen.Show();
+
+    public static Transform Player => GameObject.Find("Player").transform;
+    public static PhotoAlbum Album => Find<PhotoTakerNew>("Player/PhotoCamera").GetCamAlbum();
+
+    /// <summary>Stands the player on the ground at (x, z), facing yaw degrees from north.</summary>
+    public static void At(float x, float z, float yaw = 0) =>
+        (Player.position, Player.rotation) = (new Vector3(x, 97, z), Quaternion.Euler(0, yaw, 0));
+
+    /// <summary>Presses the shutter of the raised camera in a new wall-clock second, as in real play (a
+    /// photo's file is named by the second), and waits until the camera is ready again.</summary>
+    public static void Shutter()
+    {
+        Thread.Sleep(1010 - DateTime.Now.Millisecond);
+        Do("mouse 0", "wait 1.9");
+    }
+
+    /// <summary>Photographs the fox, held still, from 21 units south of it (score 80 each), raising the
+    /// camera and lowering it again, then stands the player back where it was.</summary>
+    public static void SnapTheFox(int photos = 1)
+    {
+        var fox = GameObject.Find("Fox");
+        fox.GetComponent<Fox>().enabled = fox.GetComponent<NavMeshAgent>().enabled = false;
+        var (at, facing) = (Player.position, Player.rotation);
+        At(fox.transform.position.x, fox.transform.position.z - 21);
+        Do("wait 0.1", "mouse 1");
+        for (int i = 0; i < photos; i++) Shutter();
+        Do("mouse 1");
+        (Player.position, Player.rotation) = (at, facing);
+    }
 }

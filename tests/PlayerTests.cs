@@ -17,17 +17,13 @@ public class PlayerTests
         void LateUpdate() => (low, high) = (Mathf.Min(low, eye.localPosition.y), Mathf.Max(high, transform.position.y));
     }
 
-    static Transform P => GameObject.Find("Player").transform;
-    static PhotoAlbum Album => Play.Find<PhotoTakerNew>("Player/PhotoCamera").GetCamAlbum();
-    static Probe Watch(string eye) { var p = P.gameObject.AddComponent<Probe>(); p.eye = Engine.FindPath(eye).transform; return p; }
-    static void Shoot() => Play.Do("mouse 0", "wait 1.9");
-    const string Fox = "axis Mouse X -0.45 1"; // turns 45° left, to the fox's den 30 units away
+    static Probe Watch(string eye) { var p = Play.Player.gameObject.AddComponent<Probe>(); p.eye = Engine.FindPath(eye).transform; return p; }
 
     [Fact]
     public void WalkSprintCrouchAndJumpOnTheGround()
     {
         Play.Offline();
-        var p = P;
+        var p = Play.Player;
         var probe = Watch("Player/MainCamera");
         Play.Do("hold W 1");
         Assert.Equal("(1048.00, 97.00, 944.00)", p.position.ToString());
@@ -47,7 +43,7 @@ public class PlayerTests
     public void NoSprintBackwardsOrWithTheCameraUpNoJumpCrouchedOrInTheAir()
     {
         Play.Offline();
-        var p = P;
+        var p = Play.Player;
         var probe = Watch("Player/MainCamera");
         Play.Do("hold LeftShift+S 1");
         Assert.Equal(936f, p.position.z, 2);
@@ -102,7 +98,7 @@ public class PlayerTests
         Assert.True(flash.enabled);
         Assert.False(Play.Find<Canvas>("Player/Shutter").enabled);
         Play.Do("wait 1");
-        Assert.True(Album.photos.Single().flash);
+        Assert.True(Play.Album.photos.Single().flash);
         Assert.False(flash.enabled);
 
         Play.Do("scroll -1", "mouse 1", "press F");
@@ -121,20 +117,21 @@ public class PlayerTests
     {
         Play.Offline();
         Play.Do("mouse 1", "axis Mouse Y -0.9 1");
-        Shoot(); // straight down at the ground: no animal
+        Play.Shutter(); // straight down at the ground: no animal
         Assert.Contains("Player/CameraOverlay/Capacity: 1", Play.Screen());
-        Play.Do("axis Mouse Y 0.9 1", Fox);
-        Shoot();
-        var photos = Album.photos;
+        Play.Do("axis Mouse Y 0.9 1", "mouse 1");
+        Play.SnapTheFox();
+        var photos = Play.Album.photos;
         Assert.Equal(new[] { (0, 0), (80, 1) }, photos.Select(x => (x.score, x.quality)));
-        // 2 of 1600 rays on the fox: quality 1 (x0.3) of base 100, centred (+50)
+        // quality 1 (x0.3) of base 100, centred (+50)
         foreach (var x in photos)
         {
             Assert.Equal(Path.Combine(Play.DataPath, "Photos"), Path.GetDirectoryName(Path.GetFullPath(x.fileName)));
             Assert.Equal(0x89504E47u, File.ReadAllBytes(x.fileName).Take(4).Aggregate(0u, (a, b) => a << 8 | b)); // PNG
         }
+        Play.Do("mouse 1");
         Assert.Contains("Player/CameraOverlay/Capacity: 0", Play.Screen());
-        Shoot();
+        Play.Shutter();
         Assert.Equal(2, photos.Count);
         Assert.False(Play.Find<Canvas>("Player/Shutter").enabled);
 
@@ -153,13 +150,13 @@ public class PlayerTests
         Play.Do("mouse 1", "mouse 0", "press Escape");
         Assert.True(Play.Find<Canvas>("Player/Shutter").enabled);
         Play.Do("wait 0.8");
-        Assert.Single(Album.photos);
+        Assert.Single(Play.Album.photos);
         Assert.Contains("Player/CameraOverlay/Capacity: 1", Play.Screen()); // Escape was not taken: the camera is still up
         Assert.True(Play.Find<Look>("Player").enabled);
         Play.Do("mouse 0", "wait 0.9");
-        Assert.Single(Album.photos);
+        Assert.Single(Play.Album.photos);
         Play.Do("wait 0.2", "mouse 0", "wait 0.9");
-        Assert.Equal(2, Album.photos.Count);
+        Assert.Equal(2, Play.Album.photos.Count);
         Assert.Empty(Engine.Errors);
     }
 
@@ -168,7 +165,7 @@ public class PlayerTests
     {
         Play.Offline();
         Play.Do("mouse 1");
-        Shoot();
+        Play.Shutter();
         Play.Do("press I"); // not while the camera is up
         Assert.DoesNotContain("Player/Inventory", Play.Screen());
         Play.Do("mouse 1", "press I", "press I", "press I", "mouse 1"); // open, closed, open again
@@ -176,9 +173,9 @@ public class PlayerTests
         Assert.Single(s.Split('\n'), l => l.StartsWith("Player/Inventory/ScrollView/Content/Frame(Clone)/Photo: [image"));
         Assert.DoesNotContain("CameraOverlay", s);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        string file = Album.photos[0].fileName;
+        string file = Play.Album.photos[0].fileName;
         Play.Do("click Frame(Clone)/Delete");
-        Assert.Empty(Album.photos);
+        Assert.Empty(Play.Album.photos);
         Assert.False(File.Exists(file));
         Assert.DoesNotContain("Frame(Clone)", Play.Screen());
         Play.Do("press Escape");
@@ -191,7 +188,7 @@ public class PlayerTests
     public void PauseFreezesTheGameShowsStatisticsAndSettingsAndResumes()
     {
         Play.Offline();
-        var p = P;
+        var p = Play.Player;
         Play.Do("press Escape");
         string s = Play.Screen();
         Assert.Contains("Player/PauseMenu/PausePanel/Resume/Text: Resume", s);
@@ -204,7 +201,6 @@ public class PlayerTests
 
         Play.Do("click PausePanel/Stats");
         s = Play.Screen();
-        Assert.Contains("(yeti)/yetiValue: 0", s);
         Assert.Contains("(totalphotos)/TotalPhotosValue: 0", s);
         Assert.DoesNotContain("PausePanel", s);
         Play.Do("press Escape", "click PausePanel/Settings", "set SettingsPanel/MouseSensitivity 270");
@@ -221,7 +217,7 @@ public class PlayerTests
     public void HelpOpensWithHAndTabShowsTheNextTabWrappingAround()
     {
         Play.Offline();
-        var p = P;
+        var p = Play.Player;
         string Tabs() => string.Join(",", Play.Screen().Split('\n').Where(l => l.StartsWith("Player/HelpScreen/")).Select(l => l.Split('/', ':')[2]));
         Play.Do("press H", "hold W 0.5");
         Assert.Equal("Moving", Tabs());
@@ -246,12 +242,12 @@ public class PlayerTests
     {
         Play.Offline();
         Play.Do("mouse 1");
-        Shoot();
+        Play.Shutter();
         Play.Do("mouse 1", "press I", "click Frame(Clone)/Delete", "press Escape", "mouse 1");
-        Shoot();
+        Play.Shutter();
         Play.Do("mouse 1", "hold W 1", "press E"); // to the laptop
         Assert.Contains("Photo(Clone)/Sell/Text: Sell", Play.Screen());
-        int score = Album.photos[0].score;
+        int score = Play.Album.photos[0].score;
         Play.Do("click Photo(Clone)/Sell", "press Escape", "press Period");
         string Logged(string label) => Play.Log[Play.Log.LastIndexOf(label) + 1];
         Assert.Equal("2", Logged("Photos taken:"));

@@ -3,8 +3,6 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 [CollectionDefinition("engine", DisableParallelization = true)]
 public class EngineCollection { }
 
@@ -13,8 +11,7 @@ public static class TestScene
 {
     public static void Load(Action build)
     {
-        Time.timeScale = 1f;
-        Engine.Errors.Clear();
+        Play.Reset();
         Engine.RegisterScene("test", build);
         Engine.LoadScene("test");
     }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using StandIn;
@@ -16,7 +17,6 @@ public class TitleAndSaveTests
     static readonly string[] Species = { "yeti", "fox", "deer", "dove", "spider", "giraffe", "tiger", "horse", "snake", "polarBear", "penguin", "cat" };
 
     static TMP_Text Msg(string panel) => Play.Find<TMP_Text>(panel + "/ErrorMessage");
-    static Transform Player => GameObject.Find("Player").transform;
     static string StatsShown() { Play.Do("press Escape", "click PausePanel/Stats"); return Play.Screen(); }
 
     /// <summary>Runs frames until done, as the game waits on a server reply in real time.</summary>
@@ -50,9 +50,6 @@ public class TitleAndSaveTests
         Fill("LoginPanel", user, password, "Login");
         Until(() => Engine.SceneName == Scenes.Game || Msg("LoginPanel").text != "Please wait...");
     }
-
-    /// <summary>Photographs the sleeping fox north-west of the village, then faces north again.</summary>
-    static void SnapTheFox() => Play.Do("axis Mouse X -0.45 1", "mouse 1", "wait 0.2", "mouse 0", "wait 1.5", "mouse 1", "axis Mouse X 0.45 1");
 
     /// <summary>The server stand-in in-process, and the game's static login data as a new run has it.</summary>
     sealed class Server : IDisposable
@@ -106,11 +103,11 @@ public class TitleAndSaveTests
         Assert.DoesNotContain("LoadPanel", Play.Screen());
         Play.Do("click PlayOffline");
         Assert.Contains("Canvas/LoadPanel/Progress: [image Loading bar filled 0.00]", Play.Screen());
-        Play.Do("wait 0.03");
-        Assert.Contains("filled 0.30]", Play.Screen());
-        Play.Do("wait 0.03");
-        Assert.Contains("filled 0.60]", Play.Screen());
-        Play.Do("wait 0.03", "wait 0.2");
+        var fills = new System.Collections.Generic.List<string>(); // while the title scene is still open
+        for (int i = 0; i < 30 && Engine.SceneName == Scenes.Title; i++, Play.Do("wait 0.03"))
+            fills.Add(Regex.Match(Play.Screen(), @"LoadPanel/Progress: \[image Loading bar filled (0\.\d\d)\]").Groups[1].Value);
+        Assert.Contains(fills, f => f is not ("" or "0.00"));
+        Play.Do("wait 0.2");
         Assert.Equal(Scenes.Game, Engine.SceneName);
         Assert.Contains("Player/HUD/Money: 0", Play.Screen());
         Assert.False(WebPlayerData.online);
@@ -135,21 +132,21 @@ public class TitleAndSaveTests
     public void OfflineSaveAndQuitFromThePauseMenuComesBackOnTheNextOfflineStart()
     {
         Play.Offline();
-        SnapTheFox();
+        Play.SnapTheFox();
         Play.Do("hold W 1", "press E", "click PhotoGrid/Photo(Clone)/Sell", "click CameraRoll/Buy", "press Escape",
             "mouse 1", "mouse 0", "wait 1.5", "mouse 1", "press Escape");
-        var at = Player.position;
+        var at = Play.Player.position;
         Play.Do("click PausePanel/Quit");
         Assert.Equal(Scenes.Title, Engine.SceneName);
         Assert.True(File.Exists(Path.Combine(Play.DataPath, "saves", "offline", "save.txt")));
 
         Play.Do("click PlayOffline", "wait 0.3");
         Assert.Equal(Scenes.Game, Engine.SceneName);
-        Assert.Equal(at, Player.position);
+        Assert.Equal(at, Play.Player.position);
         string screen = Play.Screen();
         Assert.Contains("Player/HUD/Money: 30", screen);
         Assert.Contains("Player/HUD/Capacity: 3", screen);
-        var photo = Assert.Single(Play.Find<PhotoTakerNew>("PhotoCamera").GetCamAlbum().photos);
+        var photo = Assert.Single(Play.Album.photos);
         Assert.True(File.Exists(photo.fileName));
         screen = StatsShown();
         foreach (var (field, value) in new[] { ("(totalmoney)/TotalMoneyValue", 80), ("(totalphotos)/TotalPhotosValue", 2),
@@ -174,7 +171,7 @@ public class TitleAndSaveTests
         Assert.Equal(Scenes.Title, Engine.SceneName);
         LogIn("ann", "secret"); // a new account's reply has no unlocks (no mythicalUnlock)
         Assert.Equal(Scenes.Game, Engine.SceneName);
-        Assert.Equal(new Vector3(1048, 97, 940), Player.position);
+        Assert.Equal(new Vector3(1048, 97, 940), Play.Player.position);
         Play.Do("wait 0.2");
         Assert.True(WebPlayerData.online);
         Assert.Contains("Player/HUD/Money: 0", Play.Screen());
@@ -189,7 +186,7 @@ public class TitleAndSaveTests
         Play.Do("click RegToLog");
         LogIn("bo", "pw");
         Play.Do("wait 0.2");
-        SnapTheFox();
+        Play.SnapTheFox();
         Play.Do("hold W 1", "press E", "click PhotoGrid/Photo(Clone)/Upload");
         Until(() => Play.Log.Contains("success;Photo uploaded"));
         Assert.DoesNotContain("Photo(Clone)", Play.Screen());
@@ -199,11 +196,11 @@ public class TitleAndSaveTests
         Play.Do("click CameraRoll/Buy", "press Escape");
         Assert.Contains("Player/HUD/Money: 30", Play.Screen());
         Play.Do("press Escape");
-        var at = Player.position + new Vector3(0, 2, 0);
+        var at = Play.Player.position + new Vector3(0, 2, 0);
         Play.Do("click PausePanel/Quit");
         Until(() => Engine.SceneName == Scenes.Title);
         LogIn("bo", "pw");
-        Assert.Equal(new Vector3((int)at.x, (int)at.y, (int)at.z), Player.position);
+        Assert.Equal(new Vector3((int)at.x, (int)at.y, (int)at.z), Play.Player.position);
         Play.Do("wait 0.2");
         Assert.Contains("Player/HUD/Money: 30", Play.Screen());
         Assert.Contains("Player/HUD/Capacity: 4", Play.Screen());

@@ -15,8 +15,6 @@ using Object = UnityEngine.Object;
 [Collection("engine")]
 public class WorldTests
 {
-    static Transform P => GameObject.Find("Player").transform;
-    static T F<T>(string path) => GameObject.Find(path).GetComponent<T>();
     static Vector3 Pos(string path) => GameObject.Find(path).transform.position;
     static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
     static float D(Vector3 a, Vector3 b) => new Vector2(a.x - b.x, a.z - b.z).magnitude;
@@ -25,9 +23,6 @@ public class WorldTests
     static float Tilt(Vector3 up) => MathF.Acos(Math.Min(1, Vector3.Dot(up, Vector3.up))) * 180 / MathF.PI;
     static string Shown => Play.Screen();
     static int Count(string text) => Shown.Split(text).Length - 1;
-    static void Clean() => Assert.Empty(Engine.Errors);
-    static void Game(string scene = Scenes.Game) { WebPlayerData.online = false; Play.Load(scene); }
-    static void To(float x, float z, float yaw = 0) => (P.position, P.rotation) = (V(x, 97, z), Quaternion.Euler(0, yaw, 0));
 
     /// <summary>The most a value reaches over frames run by the command.</summary>
     static float Most(Func<float> value, string command = "wait 0.03", int frames = 15) =>
@@ -50,7 +45,7 @@ public class WorldTests
         var mc = Play.Find<MusicController>("Player/Music");
         var src = mc.GetComponent<AudioSource>();
         Assert.Contains("sound Village theme (Player/Music)", Shown);
-        To(700, 1100); // the mountain, over 100 s of the track left: it plays on
+        Play.At(700, 1100); // the mountain, over 100 s of the track left: it plays on
         Frames(30);
         Assert.Equal((1, 0.8f), (mc.currentArea, src.volume));
         mc.time = 100;
@@ -59,24 +54,24 @@ public class WorldTests
         Frames(306);
         Assert.Equal((true, 0.8f), (Shown.Contains("sound Mountain theme"), src.volume));
         mc.time = 30; // 90 s left: entering the desert starts the fade at once
-        To(1100, 480);
+        Play.At(1100, 480);
         Frames(615);
         Assert.Contains("sound Desert theme", Shown);
-        To(1062, 936);
+        Play.At(1062, 936);
         Frames(3);
         Assert.Equal(0f, src.volume);
-        To(1069, 936);
+        Play.At(1069, 936);
         Frames(3);
         Assert.Equal((7, (mc.dist - 4) / 6 * 0.8f), ((int)mc.dist, src.volume));
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void AnimalsSleepInPlaceWanderAndFleeTheYetiAndThePlayerByItsGait()
     {
         Play.Offline();
-        var (fox, sound, den) = (F<Fox>("Fox"), F<AudioSource>("Fox/Sound"), Pos("FoxDen"));
-        var (deer, bed) = (F<wanderingAnimal>("Deer"), Pos("DeerBed"));
+        var (fox, sound, den) = (Play.Find<Fox>("Fox"), Play.Find<AudioSource>("Fox/Sound"), Pos("FoxDen"));
+        var (deer, bed) = (Play.Find<wanderingAnimal>("Deer"), Pos("DeerBed"));
         (fox.dayTimer, deer.dayTimer) = (600, 600); // awake, then away from their beds at nightfall
         Frames(3);
         (fox.transform.position, fox.dayTimer, deer.transform.position, deer.dayTimer) = (den + V(8, 0, 0), 200, bed + V(20, 0, 0), 200);
@@ -89,16 +84,16 @@ public class WorldTests
         Assert.DoesNotContain("Fox steps", Shown);
         (deer.dayTimer, deer.wanderTimer) = (600, 12);
         var f = fox.transform.position;
-        To(f.x, f.z - 15);
+        Play.At(f.x, f.z - 15);
         Assert.Equal(0, Most(() => B(fox.runningAway), "hold LeftControl 0.03"));
         Assert.NotEqual(rest, rest = deer.transform.position);
-        To(rest.x, rest.z - 30, 180);
+        Play.At(rest.x, rest.z - 30, 180);
         Assert.Equal(0, Most(() => B(deer.runningAway)));
         GameObject.Find("Yeti").transform.position = f + V(5, 0, 0);
         Assert.Equal(2f, Most(() => sound.pitch), 2); // the fox flees the yeti at twice its pace
         Assert.Equal(1, Most(() => B(deer.runningAway), "hold LeftShift+W 0.03", 9)); // sprinting away
         Assert.InRange(Most(() => Speed(deer), frames: 30), 0.95f, 1.01f); // its flight: twice its walk
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     static wanderingAnimal Animal(Vector3 at, bool pack)
@@ -133,14 +128,14 @@ public class WorldTests
         Assert.InRange(Tilt(fox.transform.up), 2f, 10.5f);
         Frames(600);
         Assert.True(D(member.transform.position, lead.transform.position) < 8);
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void YetiKeepsItsDayFleesThePlayerAndAvoidsWhereItWasSeen()
     {
         Play.Offline();
-        var yeti = F<YetiController>("Yeti");
+        var yeti = Play.Find<YetiController>("Yeti");
         Vector3 Place(string name) => Pos("YetiPlaces/" + name);
         void At(float time, string place)
         {
@@ -159,22 +154,22 @@ public class WorldTests
         At(1000, "Walk");
         At(1190, "Farm");
         var farm = yeti.transform.position = Place("Farm");
-        To(farm.x + 30, farm.z);
+        Play.At(farm.x + 30, farm.z);
         Assert.Equal(0, Most(() => B(yeti.runningAway), "hold LeftControl 0.03", 10));
         Frames(3);
         Assert.Equal((true, 12f, 1), (yeti.runningAway, yeti.agent.speed, yeti.playerSpotted.Count)); // 4 × its pace this near
-        To(1048, 940);
+        Play.At(1048, 940);
         Frames(450);
         Assert.True(!yeti.runningAway && D(yeti.destination, farm) > 25);
         At(100, "Sleep");
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void DovesSitOnNestsInTheTreesAndFlyArcsBetweenThem()
     {
-        Game();
-        F<create_nests>("Birds").doveCount = 3; // a dove for each of the three trees
+        Play.Offline(wait: 0);
+        Play.Find<create_nests>("Birds").doveCount = 3; // a dove for each of the three trees
         Frames(1);
         var nests = GameObject.Find("Birds/Trees").transform.Cast<Transform>().Select(t => t.GetComponentInChildren<bird_nest>().transform).ToList();
         var doves = Object.FindObjectsOfType<Bird_AI>().Select(d => d.transform).ToList();
@@ -185,14 +180,14 @@ public class WorldTests
             for (int i = 0; i < 3; i++) top[i] = Math.Max(top[i], doves[i].position.y);
         Assert.All(doves, d => Assert.Contains(nests, n => Vector3.Distance(n.position, d.position) < 0.5f));
         Assert.Contains(Enumerable.Range(0, 3), i => Vector3.Distance(doves[i].position, start[i]) > 1 && top[i] > start[i].y + 1);
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void SpawnerPutsAnimalsOnTheTerrainClearOfOthers()
     {
-        Game();
-        var s = F<ObjectSpawner>("DeerSpawner");
+        Play.Offline(wait: 0);
+        var s = Play.Find<ObjectSpawner>("DeerSpawner");
         (s.minX, s.maxX, s.minZ, s.maxZ) = (1100, 1100, 1000, 1000); // where the deer stands
         var spawned = new Dictionary<GameObject, Vector3>();
         for (int f = 0; f < 6; f++, Frames(1))
@@ -201,19 +196,19 @@ public class WorldTests
         Assert.Equal(3, spawned.Count);
         Assert.All(spawned.Values, p => Assert.Equal((1100f, 98f), (p.x, p.y))); // 2 above the terrain
         Assert.Equal(3, spawned.Values.Select(p => p.z).Where(z => z >= 1001).Distinct().Count());
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
     public void BordersShowAsThePlayerNearsAndResetOnQuit()
     {
         Play.Offline();
-        var b = F<BorderVisibility>("Borders");
+        var b = Play.Find<BorderVisibility>("Borders");
         var (jungle, inner) = (b.jungleBorderMaterial, b.innerBorderMaterial);
         float[] Look(Material m) => new[] { m.GetFloat("_Fill"), m.GetFloat("_Fresnel_Power"), m.GetFloat("_Offset") };
         void Near(float x, float z, Material m, params float[] look)
         {
-            To(x, z);
+            Play.At(x, z);
             Frames(3);
             Assert.Equal(look, Look(m), (a, e) => Math.Abs(a - e) < 0.001f);
         }
@@ -223,7 +218,7 @@ public class WorldTests
         Near(1410, 810, inner, 0.055f, 452.75f, 0.538f); // the jungle's is far again
         Play.Do("quit");
         Assert.Equal(new[] { 0.1f, 5, 0.16f }, Look(jungle));
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -231,18 +226,18 @@ public class WorldTests
     {
         Play.Offline();
         Transform sun = GameObject.Find("Sun").transform, clouds = GameObject.Find("Clouds").transform;
-        var (tilt, drift, fire) = (sun.eulerAngles.x, clouds.position, F<Light>("Campfire"));
+        var (tilt, drift, fire) = (sun.eulerAngles.x, clouds.position, Play.Find<Light>("Campfire"));
         Terrain.activeTerrain.detailObjectDistance = 80;
-        To(1100, 1000);
+        Play.At(1100, 1000);
         float lo = 9, hi = 0;
         for (int i = 0; i < 100; i++, (lo, hi) = (Math.Min(lo, fire.intensity), Math.Max(hi, fire.intensity))) Frames(3);
         Assert.True(lo >= 1.5f && hi <= 2.5f && hi - lo > 0.1f); // flickering
         Assert.Equal(tilt + 1, sun.eulerAngles.x, 2); // in 10 s
         Assert.True(Vector3.Distance(drift + V(5, 0, 2), clouds.position) < 0.05f);
-        Assert.Equal(P.position - V(0, 115, 0), Pos("Ocean"));
+        Assert.Equal(Play.Player.position - V(0, 115, 0), Pos("Ocean"));
         Assert.Equal(1f, Play.Find<Camera>("Player/PhotoCamera").aspect);
         Assert.Equal(500, Terrain.activeTerrain.detailObjectDistance);
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -279,7 +274,7 @@ public class WorldTests
         cam.transform.rotation = Quaternion.Euler(45, 0, 0);
         Play.Do("mouse 0", "wait 4");
         Assert.True(Vector3.Distance(walker.transform.position, Vector3.zero) < 0.01f);
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -303,7 +298,7 @@ public class WorldTests
             Engine.MakePrefab(ui.CamImg);
             Engine.MakePrefab(pics.imageExample);
         });
-        Game("old"); // offline, a fresh data folder
+        Play.Offline("old", wait: 0); // a fresh data folder
         for (int i = 0; i < 2; i++, Frames(1)) old.CallTakePhoto();
         Assert.Equal((2, false), (Play.Log.Count(l => l == "Photo taken!"), old.gameObject.activeSelf));
         Play.Do("press I");
@@ -321,6 +316,6 @@ public class WorldTests
         Assert.Equal((0, 1, false), (Count("[picture 4x4]"), Count("[picture 8x8]"), File.Exists(files[0])));
         Play.Do("click Inventory/DeleteAll");
         Assert.Equal((0, false, 0), (Count("[picture"), File.Exists(files[1]), album.photos.Count));
-        Clean();
+        Assert.Empty(Engine.Errors);
     }
 }

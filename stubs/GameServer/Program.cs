@@ -3,15 +3,9 @@ using System.Globalization;
 using System.Text;
 using System.Text.Json;
 
-string url = "http://127.0.0.1:5080";
-for (int i = 0; i < args.Length; i++)
-{
-    if (args[i] == "--urls" && i + 1 < args.Length) url = args[i + 1];
-    else if (args[i].StartsWith("--urls=")) url = args[i].Substring("--urls=".Length);
-}
 string photos = Environment.GetEnvironmentVariable("GAME_SERVER_PHOTOS");
 if (string.IsNullOrEmpty(photos)) photos = Path.Combine(Directory.GetCurrentDirectory(), "photos");
-var app = GameServerHost.Start(url, photos);
+var app = GameServerHost.Start(args, photos);
 Console.WriteLine($"Game server stand-in on {string.Join(", ", app.Urls)}; photos in {Path.GetFullPath(photos)}");
 await app.WaitForShutdownAsync();
 
@@ -26,15 +20,17 @@ public static class GameServerHost
         public readonly Dictionary<string, string> Fields = new();
     }
 
-    public static WebApplication Start(string url, string photosFolder)
+    public static WebApplication Start(string url, string photosFolder) => Start(new[] { "--urls", url }, photosFolder);
+
+    /// <summary>On the address the command line's --urls gives, else http://127.0.0.1:5080.</summary>
+    internal static WebApplication Start(string[] args, string photosFolder)
     {
-        var builder = WebApplication.CreateBuilder();
+        var builder = WebApplication.CreateBuilder(args);
+        if (builder.Configuration["urls"] == null) builder.WebHost.UseUrls("http://127.0.0.1:5080");
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         var app = builder.Build();
-        app.Urls.Add(url);
         Directory.CreateDirectory(photosFolder);
         var accounts = new Dictionary<string, Account>();
-        var byId = new Dictionary<int, Account>();
 
         Page(app, "/UnityRegister.php", f =>
         {
@@ -43,9 +39,8 @@ public static class GameServerHost
             {
                 if (user.Trim() == "") return "error;Please enter a username";
                 if (accounts.ContainsKey(user)) return "error;Username is already taken";
-                var a = new Account { Id = byId.Count + 1, Password = f["register_pass"].ToString(),
+                accounts[user] = new Account { Id = accounts.Count + 1, Password = f["register_pass"].ToString(),
                     X = Num(f["posX"]), Y = Num(f["posY"]), Z = Num(f["posZ"]) };
-                accounts[user] = byId[a.Id] = a;
                 return "success;Account created, you can log in now";
             }
         });
@@ -66,7 +61,8 @@ public static class GameServerHost
         {
             lock (accounts)
             {
-                if (!int.TryParse(f["user_id"], out int id) || !byId.TryGetValue(id, out var a)) return "error;Unknown user";
+                var a = int.TryParse(f["user_id"], out int id) ? accounts.Values.FirstOrDefault(x => x.Id == id) : null;
+                if (a == null) return "error;Unknown user";
                 foreach (var kv in f)
                 {
                     if (kv.Key == "user_id") continue;
@@ -84,7 +80,7 @@ public static class GameServerHost
             var file = f.Files["photoUpload"];
             if (file == null) return "error;No photo in the upload";
             string name = Path.GetFileName(file.FileName);
-            if (name == "" || name == "." || name == "..") name = "photo.png";
+            if (name == "") name = "photo.png";
             using (var stream = File.Create(Path.Combine(photosFolder, name))) file.CopyTo(stream);
             var info = f.ToDictionary(kv => kv.Key, kv => kv.Value.ToString());
             File.WriteAllText(Path.Combine(photosFolder, name + ".json"), JsonSerializer.Serialize(info));

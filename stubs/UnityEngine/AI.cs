@@ -19,8 +19,7 @@ namespace UnityEngine.AI
         internal Vector3 Nearest(Vector3 p)
         {
             Vector3 l = transform.InverseTransformPoint(p), h = size / 2;
-            var q = new Vector3(Mathf.Clamp(l.x, center.x - Math.Abs(h.x), center.x + Math.Abs(h.x)), center.y + Math.Abs(h.y),
-                Mathf.Clamp(l.z, center.z - Math.Abs(h.z), center.z + Math.Abs(h.z)));
+            var q = new Vector3(Mathf.Clamp(l.x, center.x - h.x, center.x + h.x), center.y + h.y, Mathf.Clamp(l.z, center.z - h.z, center.z + h.z));
             return transform.TransformPoint(q);
         }
     }

@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: animators with one state. The scene gives an Animator the
 // StateMachineBehaviours of that state and its length; the Animator enters the state when it starts
 // running (first active and enabled, and again after being disabled or deactivated) and then calls
-// their OnStateEnter. Parameters are kept so that they can be read back.
+// their OnStateEnter. Float parameters are kept so that they can be read back.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -28,11 +28,10 @@ namespace UnityEngine
         /// <summary>The length in seconds of the state's clip.</summary>
         public float stateLength = 1f;
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] long lastFrame = -2;
+        [NonSerialized] bool entering;
 
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
+        /// <summary>The one state has no transitions, so a bool parameter changes nothing.</summary>
+        public void SetBool(string name, bool value) { }
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0f;
 
@@ -44,12 +43,13 @@ namespace UnityEngine
             floats[name] = current + (value - current) * k;
         }
 
+        protected internal override void EngineEnable() => entering = true;
+
         /// <summary>After the frame's scripts, as Unity's animation update: enters the state when the animator starts running.</summary>
         protected internal override void EngineLateTick()
         {
-            bool entering = lastFrame != Engine.Frame - 1;
-            lastFrame = Engine.Frame;
             if (!entering) return;
+            entering = false;
             var info = new AnimatorStateInfo(stateLength);
             foreach (var b in behaviours.ToArray())
             {

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: audio. There is no sound output: clips are silent lengths of
-// samples, a source plays its clip to the end in real time (at its pitch), the mixer keeps its parameters.
+// time, a source plays its clip to the end in real time (at its pitch), the mixer keeps its parameters.
 using System;
 using System.Collections.Generic;
 
@@ -7,14 +7,11 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+        public float length { get; private set; }
 
         /// <summary>A silent clip of lengthSamples samples at frequency per second.</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
 
     public class AudioSource : Behaviour
@@ -24,9 +21,9 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool ignoreListenerPause;
         public bool loop;
-        /// <summary>As in Unity, on by default: the source plays its clip when it first runs.</summary>
+        /// <summary>As in Unity, on by default: the source plays its clip each time it is enabled.</summary>
         public bool playOnAwake = true;
-        [NonSerialized] bool playing, paused, ran;
+        [NonSerialized] bool playing, paused;
         [NonSerialized] float position;
 
         public bool isPlaying => playing && !paused;
@@ -35,13 +32,13 @@ namespace UnityEngine
         public void Pause() { if (playing) paused = true; }
         public void UnPause() => paused = false;
 
+        protected internal override void EngineEnable()
+        {
+            if (playOnAwake && clip != null) Play();
+        }
+
         protected internal override void EngineTick()
         {
-            if (!ran)
-            {
-                ran = true;
-                if (playOnAwake && clip != null && !playing) Play();
-            }
             if (!playing || paused || (AudioListener.pause && !ignoreListenerPause)) return;
             position += Time.unscaledDeltaTime * Math.Abs(pitch);
             float length = clip != null ? clip.length : 0f;

@@ -3,7 +3,6 @@
 // HashSet, no [NonSerialized]); objects are read back without calling their constructors, and
 // List, array and [Serializable] class fields the JSON leaves out are created empty.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -19,16 +18,11 @@ namespace UnityEngine
         {
             ContractResolver = new UnityFields(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+        public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, settings);
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type) =>
-            string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings);
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonConvert.DeserializeObject<T>(json, settings);
 
         sealed class UnityFields : DefaultContractResolver
         {
@@ -36,9 +30,8 @@ namespace UnityEngine
             {
                 if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)) return true;
                 if (t.IsArray) return t.GetArrayRank() == 1 && Writable(t.GetElementType());
-                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Writable(t.GetGenericArguments()[0]);
-                if (typeof(IEnumerable).IsAssignableFrom(t) || typeof(Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t)) return false;
-                return (t.IsValueType || t.IsClass) && t.IsDefined(typeof(SerializableAttribute), false);
+                if (Serialization.IsList(t)) return Writable(t.GetGenericArguments()[0]);
+                return t.IsValueType ? t.IsDefined(typeof(SerializableAttribute), false) : Serialization.IsSerializableClass(t);
             }
 
             protected override List<MemberInfo> GetSerializableMembers(Type objectType) =>
@@ -64,9 +57,7 @@ namespace UnityEngine
                 readonly Type type;
                 public NeverNull(IValueProvider inner, Type type) { this.inner = inner; this.type = type; }
                 public void SetValue(object target, object value) => inner.SetValue(target, value);
-                public object GetValue(object target) => inner.GetValue(target) ?? (type == typeof(string) ? "" : type.IsArray
-                    ? Array.CreateInstance(type.GetElementType(), 0)
-                    : type.IsGenericType ? Activator.CreateInstance(type) : Serialization.Create(type));
+                public object GetValue(object target) => inner.GetValue(target) ?? (type == typeof(string) ? "" : Serialization.Empty(type));
             }
 
             protected override JsonObjectContract CreateObjectContract(Type objectType)

@@ -22,8 +22,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) =>
-            files.Add((fieldName, contents ?? Array.Empty<byte>(), fileName ?? "file.dat",
-                mimeType ?? "application/octet-stream"));
+            files.Add((fieldName, contents, fileName, mimeType));
     }
 }
 
@@ -35,35 +34,28 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>Becomes done (progress 1) once the request has finished and its results are set.</summary>
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
         /// <summary>When set (e.g. http://127.0.0.1:5080), replaces the scheme, host and port of every request URL.</summary>
-        public const string ServerUrlVariable = "GAME_SERVER_URL";
+        private const string ServerUrlVariable = "GAME_SERVER_URL";
 
         private static readonly HttpClient client = new HttpClient();
-        private readonly CancellationTokenSource abort = new CancellationTokenSource();
+        private string url;
         private WWWForm form;
-        private bool sent;
 
-        public string url { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
         public static UnityWebRequest Post(string url, WWWForm form) =>
-            new UnityWebRequest { url = url, form = form ?? new WWWForm() };
+            new UnityWebRequest { url = url, form = form };
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            if (sent) throw new InvalidOperationException("UnityWebRequest has already been sent.");
-            sent = true;
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             Task.Run(() => Run(op));
             return op;
         }
@@ -73,9 +65,9 @@ namespace UnityEngine.Networking
             try
             {
                 using (HttpContent content = BuildContent(form))
-                using (HttpResponseMessage response = await client.PostAsync(Rewrite(url), content, abort.Token))
+                using (HttpResponseMessage response = await client.PostAsync(Rewrite(url), content))
                 {
-                    downloadHandler.text = await response.Content.ReadAsStringAsync(abort.Token);
+                    downloadHandler.text = await response.Content.ReadAsStringAsync();
                     if (!response.IsSuccessStatusCode)
                     {
                         isHttpError = true;
@@ -86,7 +78,7 @@ namespace UnityEngine.Networking
             catch (Exception e)
             {
                 isNetworkError = true;
-                error = abort.IsCancellationRequested ? "Request aborted" : e.Message;
+                error = e.Message;
             }
             Thread.MemoryBarrier(); // results are visible before isDone
             op.progress = 1f;
@@ -116,6 +108,7 @@ namespace UnityEngine.Networking
             return new UriBuilder(original) { Scheme = target.Scheme, Host = target.Host, Port = target.Port }.Uri;
         }
 
-        public void Dispose() => abort.Cancel();
+        /// <summary>Nothing to free: the request's content and response are disposed when it finishes.</summary>
+        public void Dispose() { }
     }
 }

@@ -26,7 +26,7 @@ namespace UnityEngine
                 if (c.WorldBox.Raycast(origin, dir, maxDistance, out float d, out Vector3 n) && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d, normal = n };
+                    hitInfo = new RaycastHit { collider = c, point = origin + dir * d, normal = n };
                 }
             return hitInfo.collider != null;
         }

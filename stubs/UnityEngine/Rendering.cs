@@ -2,7 +2,6 @@
 // rays from screen points, textures with pixels read from render textures, PNG files, and sprites.
 using System;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -117,11 +116,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        /// <summary>A sprite showing a part of a texture (the stand-in draws nothing, so pivot and scale are not kept).</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect };
+        /// <summary>A sprite showing a part of a texture (the stand-in draws nothing, so none of it is kept).</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite();
     }
 }

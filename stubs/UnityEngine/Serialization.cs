@@ -30,7 +30,7 @@ namespace UnityEngine
             t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t)
             && t.IsDefined(typeof(SerializableAttribute), false);
 
-        static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
         /// <summary>Rule: serialized List, array and [Serializable] class fields are never null.</summary>
         internal static void FillNulls(object obj, int depth = 0)
@@ -39,13 +39,17 @@ namespace UnityEngine
             foreach (var f in Fields(obj.GetType(), typeof(Object)).Where(IsSerialized))
             {
                 if (f.GetValue(obj) != null) continue;
-                object v = f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
-                    : IsList(f.FieldType) ? Activator.CreateInstance(f.FieldType)
-                    : IsSerializableClass(f.FieldType) ? Create(f.FieldType, depth + 1)
-                    : null;
+                object v = Empty(f.FieldType, depth + 1);
                 if (v != null) f.SetValue(obj, v);
             }
         }
+
+        /// <summary>The empty value the rule gives an array, List or [Serializable] class; null for other types.</summary>
+        internal static object Empty(Type t, int depth = 0) =>
+            t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+            : IsList(t) ? Activator.CreateInstance(t)
+            : IsSerializableClass(t) ? Create(t, depth)
+            : null;
 
         /// <summary>An object as a deserializer makes it: the parameterless constructor if there is one, else none.</summary>
         internal static object Create(Type t, int depth = 0)

@@ -2,7 +2,6 @@
 // Nothing is drawn: `screen` lists their texts, and the player's commands click, type and set them.
 using System;
 using System.Globalization;
-using System.Linq;
 using StandIn;
 using UnityEngine.Events;
 
@@ -18,40 +17,26 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public float fillAmount = 1f;
-        public string ScreenText => sprite == null ? null : "[image" + (sprite.name == "" ? "" : " " + sprite.name) + (fillAmount < 1f ? $" filled {fillAmount:0.00}" : "") + "]";
+        string IScreenText.ScreenText => sprite == null ? null : "[image" + (sprite.name == "" ? "" : " " + sprite.name) + (fillAmount < 1f ? $" filled {fillAmount:0.00}" : "") + "]";
     }
 
     public class RawImage : Behaviour, IScreenText
     {
         public Texture texture;
-        public string ScreenText => texture == null ? null : $"[picture {texture.width}x{texture.height}]";
+        string IScreenText.ScreenText => texture == null ? null : $"[picture {texture.width}x{texture.height}]";
     }
 
     public class Selectable : Behaviour
     {
-        [NonSerialized] bool selected;
-
-        /// <summary>Makes this the one selected UI element of the scene.</summary>
-        public void Select()
-        {
-            foreach (var s in Engine.ActiveComponents().OfType<Selectable>()) s.selected = false;
-            selected = true;
-        }
-
-        public bool IsSelected() => selected && isActiveAndEnabled;
-
-        protected void CheckEnabled()
-        {
-            if (!isActiveAndEnabled) throw new ArgumentException(Engine.PathOf(gameObject) + " is not enabled");
-        }
+        public void Select() { } // nothing is drawn or navigated, so selection changes nothing
     }
 
     public class Button : Selectable, IClickable
     {
         public UnityEvent onClick = new UnityEvent();
 
-        /// <summary>A click: runs the listeners when the button is enabled.</summary>
-        public void Click() { CheckEnabled(); onClick.Invoke(); }
+        /// <summary>A click: runs the listeners.</summary>
+        public void Click() => onClick.Invoke();
     }
 
     public class Slider : Selectable, ISettable
@@ -73,7 +58,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void Set(string text) { CheckEnabled(); value = float.Parse(text, CultureInfo.InvariantCulture); }
+        public void Set(string text) => value = float.Parse(text, CultureInfo.InvariantCulture);
     }
 
     public class Toggle : Selectable, IClickable, ISettable
@@ -88,11 +73,10 @@ namespace UnityEngine.UI
             set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
         }
 
-        public void Click() { CheckEnabled(); isOn = !isOn; }
+        public void Click() => isOn = !isOn;
 
         public void Set(string text)
         {
-            CheckEnabled();
             isOn = text.Trim().ToLowerInvariant() switch
             {
                 "true" or "on" or "1" => true,
