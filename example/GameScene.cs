@@ -161,7 +161,7 @@ sealed partial class GameScene
         teletext.y_note = Blank("yellow note");
         teletext.b_note = Blank("blue note");
         teletext.g_note = Blank("gray note");
-        upgrades.clockObject = Img("Clock", hud.transform).gameObject;
+        upgrades.clockObject = Img("Clock", hud.transform, Blank("clock")).gameObject;
 
         overlay = Cnv("CameraOverlay", p, enabled: false);
         ((RectTransform)overlay.transform).sizeDelta = new Vector2(1920, 1080);

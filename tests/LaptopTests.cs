@@ -84,6 +84,10 @@ public class LaptopTests
     {
         Play.Offline();
         var upgrades = Play.Find<playerUpgrades>("Player");
+        Play.Album.Money = 100;
+        Play.Do("click Zoom/Buy", "hover " + Areas + "Jungle"); // the laptop is closed: not on screen
+        Assert.Equal(new[] { "Zoom/Buy is not on screen", Areas + "Jungle is not on screen" }, Play.Log.TakeLast(2));
+        Assert.Equal(100, Play.Album.Money);
         OpenLaptop();
         string Row(string row) => string.Join(" ", new[] { "Amount", "Time", "Price", "Buy/Text" }.Select(f => Shown(Shop + row + "/" + f)).Where(t => t != null));
         string N3(float f) => string.Format("{0:N3}", f);
@@ -106,7 +110,7 @@ public class LaptopTests
         Assert.Equal((4, 2f, true, 0.6f, 5f, true), (upgrades.CameraRoll, upgrades.ZoomAmount, upgrades.Flash, upgrades.Shutter, upgrades.Speed, upgrades.Clock));
         Play.Do("press Escape");
         Assert.Equal("4", Shown("Player/HUD/Capacity"));
-        Assert.True(upgrades.clockObject.activeInHierarchy);
+        Assert.Equal("[image clock]", Shown("Player/HUD/Clock"));
         Assert.Equal(5f, Play.Find<PlayerMovement>("Player").speed);
         float z = Play.Player.position.z;
         Play.Do("hold S 1");

@@ -133,7 +133,8 @@ public class TitleAndSaveTests
     {
         Play.Offline();
         Play.SnapTheFox();
-        Play.Do("hold W 1", "press E", "click PhotoGrid/Photo(Clone)/Sell", "click CameraRoll/Buy", "press Escape",
+        Play.Album.Money = 500;
+        Play.Do("hold W 1", "press E", "click Clock/Buy", "click PhotoGrid/Photo(Clone)/Sell", "click CameraRoll/Buy", "press Escape",
             "mouse 1", "mouse 0", "wait 1.5", "mouse 1", "press Escape");
         var at = Play.Player.position;
         Play.Do("click PausePanel/Quit");
@@ -146,6 +147,7 @@ public class TitleAndSaveTests
         string screen = Play.Screen();
         Assert.Contains("Player/HUD/Money: 30", screen);
         Assert.Contains("Player/HUD/Capacity: 3", screen);
+        Assert.Contains("Player/HUD/Clock: [image clock]", screen);
         var photo = Assert.Single(Play.Album.photos);
         Assert.True(File.Exists(photo.fileName));
         screen = StatsShown();

@@ -59,10 +59,13 @@ public class WorldTests
         Assert.Contains("sound Desert theme", Shown);
         Play.At(1062, 936);
         Frames(3);
-        Assert.Equal(0f, src.volume);
+        Assert.Contains("sound Desert theme (Player/Music) volume 0.00\n", Shown);
         Play.At(1069, 936);
         Frames(3);
         Assert.Equal((7, (mc.dist - 4) / 6 * 0.8f), ((int)mc.dist, src.volume));
+        Play.At(1072, 936);
+        Frames(3);
+        Assert.Contains("sound Desert theme (Player/Music) volume 0.80\n", Shown);
         Assert.Empty(Engine.Errors);
     }
 
@@ -76,7 +79,7 @@ public class WorldTests
         Frames(3);
         (fox.transform.position, fox.dayTimer, deer.transform.position, deer.dayTimer) = (den + V(8, 0, 0), 200, bed + V(20, 0, 0), 200);
         Frames(30);
-        Assert.Contains("sound Fox steps (Fox/Sound)", Shown);
+        Assert.Contains("sound Fox steps (Fox/Sound) volume 1.00\n", Shown);
         Assert.Equal((1f, 1f, 0.5f), (MathF.Round(sound.pitch, 2), MathF.Round(Speed(fox), 1), MathF.Round(Speed(deer), 1)));
         Frames(210);
         var rest = deer.transform.position;
@@ -90,7 +93,7 @@ public class WorldTests
         Play.At(rest.x, rest.z - 30, 180);
         Assert.Equal(0, Most(() => B(deer.runningAway)));
         GameObject.Find("Yeti").transform.position = f + V(5, 0, 0);
-        Assert.Equal(2f, Most(() => sound.pitch), 2); // the fox flees the yeti at twice its pace
+        Assert.Equal(1, Most(() => B(Shown.Contains("sound Fox steps (Fox/Sound) volume 1.00 pitch 2.00\n")))); // the fox flees the yeti at twice its pace
         Assert.Equal(1, Most(() => B(deer.runningAway), "hold LeftShift+W 0.03", 9)); // sprinting away
         Assert.InRange(Most(() => Speed(deer), frames: 30), 0.95f, 1.01f); // its flight: twice its walk
         Assert.Empty(Engine.Errors);

@@ -427,7 +427,7 @@ namespace StandIn
 
         static void Pointer(string path, bool enter)
         {
-            var go = FindPath(path);
+            var go = OnScreen(FindPath(path).transform, path).gameObject;
             var data = new PointerEventData(null);
             foreach (var c in go.components.ToList())
             {
@@ -442,8 +442,13 @@ namespace StandIn
             var found = FindPath(path).GetComponent<T>();
             if (found == null) throw new ArgumentException(path + " has no " + typeof(T).Name);
             if (found is Behaviour b && !b.enabled) throw new ArgumentException(path + " is not enabled");
+            OnScreen(found as Component, path);
             return found;
         }
+
+        /// <summary>Only what is drawn can be pointed at: nothing under a disabled canvas.</summary>
+        static Component OnScreen(Component c, string path) =>
+            Screen.OnEnabledCanvas(c) ? c : throw new ArgumentException(path + " is not on screen");
 
         /// <summary>An active object by its path from a root, or by the end of that path.</summary>
         public static GameObject FindPath(string path)

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: time, input, cursor, screen, application, log and scene loading.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -115,11 +116,15 @@ namespace UnityEngine
             foreach (var l in Engine.ActiveComponents().OfType<Light>().Where(l => l.enabled))
                 sb.AppendLine("light " + Engine.PathOf(l.gameObject));
             foreach (var s in Engine.ActiveComponents().OfType<AudioSource>().Where(s => s.isPlaying && s.clip != null))
-                sb.AppendLine("sound " + s.clip.name + " (" + Engine.PathOf(s.gameObject) + ")");
+            {
+                string volume = s.volume.ToString("0.00", CultureInfo.InvariantCulture), pitch = s.pitch.ToString("0.00", CultureInfo.InvariantCulture);
+                sb.AppendLine("sound " + s.clip.name + " (" + Engine.PathOf(s.gameObject) + ") volume " + volume + (pitch == "1.00" ? "" : " pitch " + pitch));
+            }
             return sb.ToString();
         }
 
-        static bool OnEnabledCanvas(Component c)
+        /// <summary>Whether a UI part is drawn: under a canvas, and under no disabled one.</summary>
+        internal static bool OnEnabledCanvas(Component c)
         {
             bool any = false;
             for (var t = c.transform; t != null; t = t.parent)
