@@ -427,7 +427,8 @@ namespace StandIn
 
         static void Pointer(string path, bool enter)
         {
-            var go = OnScreen(FindPath(path).transform, path).gameObject;
+            var go = FindPath(path);
+            OnScreen(go.transform, path);
             var data = new PointerEventData(null);
             foreach (var c in go.components.ToList())
             {
@@ -447,8 +448,10 @@ namespace StandIn
         }
 
         /// <summary>Only what is drawn can be pointed at: nothing under a disabled canvas.</summary>
-        static Component OnScreen(Component c, string path) =>
-            Screen.OnEnabledCanvas(c) ? c : throw new ArgumentException(path + " is not on screen");
+        static void OnScreen(Component c, string path)
+        {
+            if (!Screen.OnEnabledCanvas(c)) throw new ArgumentException(path + " is not on screen");
+        }
 
         /// <summary>An active object by its path from a root, or by the end of that path.</summary>
         public static GameObject FindPath(string path)
