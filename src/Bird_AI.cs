@@ -69,8 +69,8 @@ public class Bird_AI : MonoBehaviour
     }
 
     /// <summary>
-    /// Also writes nextNest as a side effect. With fewer than two nests in range, it returns its
-    /// own position, and the bird idles again before retrying.
+    /// Also writes nextNest as a side effect. With fewer than two nests in range, or when it picks
+    /// the nest it sits on, it stays at its own position, and the bird idles again before retrying.
     /// </summary>
     Vector3 findNextNest(){
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, searchRadius);
@@ -85,7 +85,7 @@ public class Bird_AI : MonoBehaviour
 
         if(nestColliders.Count > 1) //at least 2 nests are required
         {
-            int randomIndex = Random.Range(1, nestColliders.Count-1); //dont pick the first or the last collider
+            int randomIndex = Random.Range(0, nestColliders.Count); //any nest in range, the one it sits on included
             nextNest = nestColliders[randomIndex].transform.position;
             return nextNest;
         }

@@ -137,5 +137,8 @@ public class BorderVisibility : MonoBehaviour
             borderMaterials[i].SetFloat("_Fresnel_Power", visibleFresnelPower);
             borderMaterials[i].SetFloat("_Offset", visibleOffset);
         }
+        innerBorderMaterial.SetFloat("_Fill", visibleFill);
+        innerBorderMaterial.SetFloat("_Fresnel_Power", visibleFresnelPower);
+        innerBorderMaterial.SetFloat("_Offset", visibleOffset);
     }
 }

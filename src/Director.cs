@@ -113,7 +113,7 @@ public class S_Statistics
 
     public S_Statistics()
     {
-        keys = new List<int>{0, 0, 0, 0};
+        keys = new List<int>{0, 1, 2, 3};
         values = new List<int>{0, 0, 0, 0};
     }
 }

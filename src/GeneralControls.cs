@@ -141,6 +141,7 @@ public class GeneralControls : MonoBehaviour
             {
                 photoTimer = shutterTime;
                 shutter.enabled = true;
+                look.enabled = false;
             }   
         }
     }

@@ -20,8 +20,8 @@ public class PhotoObject
     {
         byte[] bytes = photoTexture.EncodeToPNG();
         photoBytes = bytes;
-        // The name has one-second resolution, so two photos taken in the same second share a file
-        // and the later one overwrites it.
+        // The name has sub-millisecond resolution, so even two photos taken in the same second get
+        // their own files.
         fileName = PhotoName();
         File.WriteAllBytes(fileName, bytes);
         score = scorePoints;
@@ -40,7 +40,7 @@ public class PhotoObject
     {
         return string.Format("{0}/Photos/{1}.png",
             Application.persistentDataPath,
-            DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss"));
+            DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss-fffffff"));
     }
 
     public byte[] getPhotoBytes()

@@ -85,6 +85,7 @@ public class PhotoTakerNew : MonoBehaviour
         if (photoAlbum.IsFull())
         {
             print("Could not take photo, camera full");
+            Destroy(photo);
             return false;
         }
         shutterSound.Play();
@@ -92,6 +93,8 @@ public class PhotoTakerNew : MonoBehaviour
         // Species counts are added only for photos that were actually stored.
         newSpeciesToCount = obj.AddNewSpeciesToCount(newSpeciesToCount);
         PhotoObject photoObject = new PhotoObject(photo, (int)score, quality, player.transform.position, flashEnabled);
+        // The photo lives on as PNG bytes and its file, so the texture is no longer needed.
+        Destroy(photo);
         photoAlbum.Add(photoObject);
         capacityText.text = (photoAlbum.cap - photoAlbum.photos.Count).ToString();
         return true;

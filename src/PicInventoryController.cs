@@ -68,7 +68,14 @@ public class PicInventoryController : MonoBehaviour
             children.Add(child.gameObject);
         }
 
-        children.ForEach(child => Destroy(child));
+        // Each frame's sprite and its texture were made for that frame, so they go with it.
+        children.ForEach(child =>
+        {
+            Sprite sprite = child.transform.GetChild(0).GetComponent<Image>().sprite;
+            Destroy(sprite.texture);
+            Destroy(sprite);
+            Destroy(child);
+        });
     }
 
 }

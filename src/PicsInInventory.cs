@@ -50,7 +50,8 @@ public class PicsInInventory : MonoBehaviour
             children.Add(child.gameObject);
         }
         // Destroy is deferred to the end of the frame; the collected list avoids changing the
-        // transform while iterating it.
-        children.ForEach(child => Destroy(child));
+        // transform while iterating it. Each photo's texture was made for its template, so it goes
+        // with it.
+        children.ForEach(child => { Destroy(child.GetComponent<RawImage>().texture); Destroy(child); });
     }
 }

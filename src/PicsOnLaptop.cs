@@ -76,7 +76,8 @@ public class PicsOnLaptop : MonoBehaviour
         {
             children.Add(child.gameObject);
         }
-        children.ForEach(child => Destroy(child));
+        // Each photo's texture was made for its template, so it goes with it.
+        children.ForEach(child => { Destroy(child.GetComponent<RawImage>().texture); Destroy(child); });
     }
 
     void WebUploadPhoto(PhotoObject photo)

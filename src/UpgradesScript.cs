@@ -128,13 +128,28 @@ public class UpgradesScript : MonoBehaviour
             flash[0] = (true, price, true);
         }
 
-        for (int i = 0; i < zoom.Count; i++)
+        // Shutter times fall tier by tier, so the tier holding the current time and all before it
+        // are owned; no tier matches the default time, or 0 before the player has awoken.
+        int shutterIndex = shutter.FindIndex(tier => tier.shutterTime == playerUpgrades.Shutter);
+        for (int i = 0; i <= shutterIndex; i++)
         {
-            var (zoomAmount, price, bought) = zoom[i];
-            if (zoomAmount <= playerUpgrades.ZoomAmount)
+            var (shutterTime, price, bought) = shutter[i];
+            shutter[i] = (shutterTime, price, true);
+        }
+
+        for (int i = 0; i < speed.Count; i++)
+        {
+            var (speedPercentage, price, bought) = speed[i];
+            if (speedPercentage <= playerUpgrades.Speed)
             {
-                zoom[i] = (zoomAmount, price, true);
+                speed[i] = (speedPercentage, price, true);
             }
+        }
+
+        if (playerUpgrades.Clock == true)
+        {
+            var (clockBool, price, bought) = clock[0];
+            clock[0] = (true, price, true);
         }
     }
 

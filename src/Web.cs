@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -20,17 +21,17 @@ public class Web : MonoBehaviour
     }
 
     /// <summary>
-    /// The position is sent with the current culture's float format, so the decimal separator can
-    /// differ from the invariant parsing done when data is loaded back.
+    /// The position is sent in the invariant float format, the one Fill parses when data is loaded
+    /// back.
     /// </summary>
     public IEnumerator Register(string username, string password, Vector3 playerLoc)
     {
         WWWForm form = new WWWForm();
         form.AddField("register_user", username);
         form.AddField("register_pass", password);
-        form.AddField("posX", playerLoc.x.ToString());
-        form.AddField("posY", playerLoc.y.ToString());
-        form.AddField("posZ", playerLoc.z.ToString());
+        form.AddField("posX", playerLoc.x.ToString(CultureInfo.InvariantCulture));
+        form.AddField("posY", playerLoc.y.ToString(CultureInfo.InvariantCulture));
+        form.AddField("posZ", playerLoc.z.ToString(CultureInfo.InvariantCulture));
 
         Debug.Log(playerLoc.x.ToString());
 
@@ -40,11 +41,11 @@ public class Web : MonoBehaviour
             // on the frame it was started.
             yield return www.SendWebRequest();
 
-            // On a network or HTTP error only the error is logged and no callback fires, so the
-            // title screen gets no answer.
+            // A network or HTTP error reaches the title screen as an error answer.
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
+                TitleScreen.Instance.RegisterCB("error;" + www.error);
             }
             else
             {
@@ -142,6 +143,7 @@ public class Web : MonoBehaviour
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
+                TitleScreen.Instance.LoginCB("error;" + www.error);
             }
             else
             {

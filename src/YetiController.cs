@@ -341,6 +341,7 @@ public class YetiController : MonoBehaviour
                     if (YetiDestination(destination, agent, out navHit))
                     {
                         walkPlaceFound = true;
+                        destination = navHit.position;
                     }
                 }
                 else if (VerticalDistance(transform.position, destination) < 2)
@@ -367,7 +368,7 @@ public class YetiController : MonoBehaviour
                     wanderDestinationFound = false;
                 }
             }
-            else if ((dayTimer >= randomFarmTime && dayTimer < randomBedTime) || (randomBedTime < randomFarmTime) && (dayTimer < randomBedTime))
+            else if ((dayTimer >= randomFarmTime && dayTimer < randomBedTime) || (randomBedTime < randomFarmTime) && (dayTimer >= randomFarmTime || dayTimer < randomBedTime))
             {
                 walkPlaceFound = false;
                 sleepPlaceFound = false;
@@ -380,6 +381,7 @@ public class YetiController : MonoBehaviour
                     if (YetiDestination(destination, agent, out navHit))
                     {
                         farmPlaceFound = true;
+                        destination = navHit.position;
                     }
                 }
                 else if (VerticalDistance(transform.position, destination) < 2)

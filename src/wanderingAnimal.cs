@@ -310,10 +310,10 @@ public class wanderingAnimal : MonoBehaviour
                     {
                         destination = RandomSleepPosition(transform.position, sleepingPlaces);
                         agent.SetDestination(destination);
-                        // Times are rolled again for the next night. sleepPlaceFound is only set
-                        // when the new pair keeps the same order; if not, a sleep spot is picked
-                        // again on the next frame.
-                        randomBedTime = RandomSleepTimer(bedTime, 0.1f, dayDuration);
+                        // The wake time is rolled again, for this night; the bed time only once the
+                        // animal wakes, so the current night holds. sleepPlaceFound is only set when
+                        // the pair keeps the same order; if not, a sleep spot is picked again on the
+                        // next frame.
                         randomWakeTime = RandomSleepTimer(wakeTime, 0.1f, dayDuration);
                         if (randomBedTime > randomWakeTime)
                         {
@@ -323,6 +323,11 @@ public class wanderingAnimal : MonoBehaviour
                 }
                 else
                 {
+                    // The next night's bed time is rolled as the animal wakes.
+                    if (sleepPlaceFound)
+                    {
+                        randomBedTime = RandomSleepTimer(bedTime, 0.1f, dayDuration);
+                    }
                     sleepPlaceFound = false;
                 }
             }
@@ -337,7 +342,6 @@ public class wanderingAnimal : MonoBehaviour
                     {
                         destination = RandomSleepPosition(transform.position, sleepingPlaces);
                         agent.SetDestination(destination);
-                        randomBedTime = RandomSleepTimer(bedTime, 0.1f, dayDuration);
                         randomWakeTime = RandomSleepTimer(wakeTime, 0.1f, dayDuration);
                         if (randomBedTime < randomWakeTime)
                         {
@@ -347,6 +351,11 @@ public class wanderingAnimal : MonoBehaviour
                 }
                 else
                 {
+                    // The next night's bed time is rolled as the animal wakes.
+                    if (sleepPlaceFound)
+                    {
+                        randomBedTime = RandomSleepTimer(bedTime, 0.1f, dayDuration);
+                    }
                     sleepPlaceFound = false;
                 }
             }
@@ -365,6 +374,7 @@ public class wanderingAnimal : MonoBehaviour
                         {
                             leader = s;
                             following = true;
+                            goingToLeader = false;
                             break;
                         }
                     }

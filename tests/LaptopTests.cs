@@ -48,7 +48,9 @@ public class LaptopTests
         Assert.Equal(2, Pictures());
         Assert.Null(Shown("HUD/Money"));
 
+        var shown = Play.Find<UnityEngine.UI.RawImage>(Grid.TrimEnd('/')).texture;
         Play.Do("click " + Grid + "Sell");
+        Assert.True(shown == null); // the redrawn list let go of the old textures
         Assert.Equal(80, Play.Album.Money);
         Assert.Equal("Bad photo", Shown("Player/Laptop/Quality(Clone)"));
         Assert.Equal(1, Pictures());
@@ -108,6 +110,10 @@ public class LaptopTests
         Assert.Equal(bought, Rows.Select(Row)); // nothing more without money
 
         Assert.Equal((4, 2f, true, 0.6f, 5f, true), (upgrades.CameraRoll, upgrades.ZoomAmount, upgrades.Flash, upgrades.Shutter, upgrades.Speed, upgrades.Clock));
+        upgrades.Shutter = 0.2f; // as a loaded save sets it: the rebuild marks the tiers up to it as owned
+        Play.Find<UpgradesScript>("UpgradesPage").p_UpdateUpgrades();
+        Play.Do("wait 0.03");
+        Assert.Equal(N3(0.05f) + " 2000 Buy", Row("Shutter"));
         Play.Do("press Escape");
         Assert.Equal("4", Shown("Player/HUD/Capacity"));
         Assert.Equal("[image clock]", Shown("Player/HUD/Clock"));

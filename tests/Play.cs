@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using StandIn;
 using UnityEngine;
 using UnityEngine.AI;
@@ -65,13 +64,8 @@ public static class Play
     public static void At(float x, float z, float yaw = 0) =>
         (Player.position, Player.rotation) = (new Vector3(x, 97, z), Quaternion.Euler(0, yaw, 0));
 
-    /// <summary>Presses the shutter of the raised camera in a new wall-clock second, as in real play (a
-    /// photo's file is named by the second), and waits until the camera is ready again.</summary>
-    public static void Shutter()
-    {
-        Thread.Sleep(1010 - DateTime.Now.Millisecond);
-        Do("mouse 0", "wait 1.9");
-    }
+    /// <summary>Presses the shutter of the raised camera and waits until the camera is ready again.</summary>
+    public static void Shutter() => Do("mouse 0", "wait 1.9");
 
     /// <summary>Photographs the fox, held still, from 21 units south of it (score 80 each), raising the
     /// camera and lowering it again, then stands the player back where it was.</summary>

@@ -147,6 +147,7 @@ public class PlayerTests
     public void ShutterHoldsOtherInputAndTheNextShotWaitsASecond()
     {
         Play.Offline();
+        System.Threading.Thread.Sleep(1010 - System.DateTime.Now.Millisecond); // both shots fall in the new second
         Play.Do("mouse 1", "mouse 0", "press Escape");
         Assert.True(Play.Find<Canvas>("Player/Shutter").enabled);
         Play.Do("wait 0.8");
@@ -156,7 +157,7 @@ public class PlayerTests
         Play.Do("mouse 0", "wait 0.9");
         Assert.Single(Play.Album.photos);
         Play.Do("wait 0.2", "mouse 0", "wait 0.9");
-        Assert.Equal(2, Play.Album.photos.Count);
+        Assert.Equal(2, Play.Album.photos.Select(p => p.fileName).Where(File.Exists).Distinct().Count()); // a file each
         Assert.Empty(Engine.Errors);
     }
 

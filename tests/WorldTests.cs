@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using StandIn;
 using UnityEngine;
 using UnityEngine.AI;
@@ -75,6 +74,13 @@ public class WorldTests
         Play.Offline();
         var (fox, sound, den) = (Play.Find<Fox>("Fox"), Play.Find<AudioSource>("Fox/Sound"), Pos("FoxDen"));
         var (deer, bed) = (Play.Find<wanderingAnimal>("Deer"), Pos("DeerBed"));
+        deer.dayTimer = 600; // awake
+        Frames(1);
+        deer.enabled = false;
+        (deer.bedTime, deer.wakeTime, deer.enabled) = (1, 6.5f, true); // in bed from about 1 am
+        (deer.bedTime, deer.transform.position, deer.dayTimer, deer.wanderTimer) = (120, bed + V(0, 0, -35), 80, 12); // the next night's is later than now
+        Frames(450);
+        Assert.True(D(deer.transform.position, bed) < 3); // it keeps to its way to bed
         (fox.dayTimer, deer.dayTimer) = (600, 600); // awake, then away from their beds at nightfall
         Frames(3);
         (fox.transform.position, fox.dayTimer, deer.transform.position, deer.dayTimer) = (den + V(8, 0, 0), 200, bed + V(20, 0, 0), 200);
@@ -165,6 +171,21 @@ public class WorldTests
         Frames(450);
         Assert.True(!yeti.runningAway && D(yeti.destination, farm) > 25);
         At(100, "Sleep");
+        yeti.playerSpotted.Clear();
+        (yeti.bedTime, yeti.dayTimer) = (1440 + 120, 1440); // a bed time past midnight: it farms all evening
+        Frames(1);
+        At(250, "Sleep");
+        At(1300, "Farm");
+        foreach (var (time, name) in new[] { (1000f, "Walk"), (1190f, "Farm") })
+        {
+            var place = GameObject.Find("YetiPlaces/" + name).transform;
+            place.position = V(590, 96, place.position.z); // off the walkable ground (from x 600): it stops 10 short
+            (yeti.dayTimer, yeti.walkPlaceFound, yeti.farmPlaceFound) = (time, false, false);
+            Frames(3);
+            yeti.transform.position = yeti.agent.destination;
+            Frames(3);
+            Assert.True(yeti.wanderingAround, name); // arrived: it wanders about
+        }
         Assert.Empty(Engine.Errors);
     }
 
@@ -175,14 +196,20 @@ public class WorldTests
         Play.Find<create_nests>("Birds").doveCount = 3; // a dove for each of the three trees
         Frames(1);
         var nests = GameObject.Find("Birds/Trees").transform.Cast<Transform>().Select(t => t.GetComponentInChildren<bird_nest>().transform).ToList();
-        var doves = Object.FindObjectsOfType<Bird_AI>().Select(d => d.transform).ToList();
+        var birds = Object.FindObjectsOfType<Bird_AI>();
+        foreach (var b in birds) (b.minIdleTime, b.maxIdleTime) = (0.1f, 0.2f); // a new nest is picked soon
+        var doves = birds.Select(d => d.transform).ToList();
         var start = doves.Select(d => d.position).ToList();
         Assert.All(start, p => Assert.Contains(nests, n => n.position == p));
         var top = start.Select(p => p.y).ToArray();
-        for (int f = 0; f < 300; f++, Frames(1))
-            for (int i = 0; i < 3; i++) top[i] = Math.Max(top[i], doves[i].position.y);
-        Assert.All(doves, d => Assert.Contains(nests, n => Vector3.Distance(n.position, d.position) < 0.5f));
-        Assert.Contains(Enumerable.Range(0, 3), i => Vector3.Distance(doves[i].position, start[i]) > 1 && top[i] > start[i].y + 1);
+        var reached = new bool[3]; // another nest than its first: each dove, not all to one nest
+        for (int f = 0; f < 450; f++, Frames(1))
+            for (int i = 0; i < 3; i++)
+            {
+                top[i] = Math.Max(top[i], doves[i].position.y);
+                reached[i] |= nests.Any(n => n.position != start[i] && Vector3.Distance(n.position, doves[i].position) < 0.5f);
+            }
+        Assert.All(Enumerable.Range(0, 3), i => Assert.True(reached[i] && top[i] > start[i].y + 1));
         Assert.Empty(Engine.Errors);
     }
 
@@ -311,7 +338,6 @@ public class WorldTests
 
         var album = pics.photoTaker.GetCamAlbum();
         album.Add(new PhotoObject(new Texture2D(4, 4), 10, 1, Vector3.zero, false));
-        Thread.Sleep(1010 - DateTime.Now.Millisecond); // a photo's file is named by the second
         album.Add(new PhotoObject(new Texture2D(8, 8), 20, 2, Vector3.zero, false));
         var files = album.photos.ConvertAll(p => p.fileName);
         pics.ShowPictures();

@@ -99,10 +99,8 @@ public static class GameServerHost
             await c.Response.WriteAsync(reply);
         });
 
-    // Register sends the current culture's format, so invariant is tried first, then the current culture.
     private static float Num(string s) =>
-        float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ||
-        float.TryParse(s, NumberStyles.Float, CultureInfo.CurrentCulture, out v) ? v : 0f;
+        float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0f;
 
     private static string Inv(float v) => v.ToString(CultureInfo.InvariantCulture);
 }

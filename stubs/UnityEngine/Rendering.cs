@@ -116,7 +116,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        /// <summary>A sprite showing a part of a texture (the stand-in draws nothing, so none of it is kept).</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite();
+        public Texture2D texture { get; private set; }
+
+        /// <summary>A sprite showing a part of a texture (the stand-in draws nothing, so only the texture is kept).</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite { texture = texture };
     }
 }
