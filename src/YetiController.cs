@@ -173,19 +173,19 @@ public class YetiController : MonoBehaviour
 
             if (runningAway)
             {
-                distanceToFleeDest = VerticalDistance(transform.position, fleeDest);
+                distanceToFleeDest = HorizontalDistance(transform.position, fleeDest);
                 enemyTimer += Time.deltaTime;
                 // The nearer the player is, the faster the yeti flees: 8x, 6x, 4x or 3x its base
                 // speed.
-                if (VerticalDistance(transform.position, player.transform.position) < fleeDistance / 6)
+                if (HorizontalDistance(transform.position, player.transform.position) < fleeDistance / 6)
                 {
                     agent.speed = originalSpeed * 8;
                 }
-                else if (VerticalDistance(transform.position, player.transform.position) < fleeDistance / 4)
+                else if (HorizontalDistance(transform.position, player.transform.position) < fleeDistance / 4)
                 {
                     agent.speed = originalSpeed * 6;
                 }
-                else if (VerticalDistance(transform.position, player.transform.position) < fleeDistance / 2)
+                else if (HorizontalDistance(transform.position, player.transform.position) < fleeDistance / 2)
                 {
                     agent.speed = originalSpeed * 4;
                 }
@@ -194,7 +194,7 @@ public class YetiController : MonoBehaviour
                     agent.speed = originalSpeed * 3;
                 }
             }
-            if (VerticalDistance(transform.position, player.transform.position) < fleeDistance)
+            if (HorizontalDistance(transform.position, player.transform.position) < fleeDistance)
             {
                 // Setting bools
                 playerIsNear = true;
@@ -228,7 +228,7 @@ public class YetiController : MonoBehaviour
                     }
                 }
                 // Check if at destination
-                else if (VerticalDistance(transform.position, fleeDest) < 10)
+                else if (HorizontalDistance(transform.position, fleeDest) < 10)
                 {
                     runningAway = false;
                 }
@@ -247,7 +247,7 @@ public class YetiController : MonoBehaviour
                 }
                 
             }
-            else if (VerticalDistance(transform.position, fleeDest) < 10)
+            else if (HorizontalDistance(transform.position, fleeDest) < 10)
             {
                 runningAway = false;
                 enemyTimer = 0;
@@ -302,7 +302,7 @@ public class YetiController : MonoBehaviour
                         destination = navHit.position;
                     }
                 }
-                else if (VerticalDistance(transform.position, destination) < 2)
+                else if (HorizontalDistance(transform.position, destination) < 2)
                 {
                     // Wandering starts once the yeti is within 2 units of the place it chose.
                     wanderingAround = true;
@@ -323,7 +323,7 @@ public class YetiController : MonoBehaviour
                         }
                     }
                 }
-                else if (wanderingAround && wanderDestinationFound && VerticalDistance(transform.position, destination) < 5)
+                else if (wanderingAround && wanderDestinationFound && HorizontalDistance(transform.position, destination) < 5)
                 {
                     wanderDestinationFound = false;
                 }
@@ -344,7 +344,7 @@ public class YetiController : MonoBehaviour
                         destination = navHit.position;
                     }
                 }
-                else if (VerticalDistance(transform.position, destination) < 2)
+                else if (HorizontalDistance(transform.position, destination) < 2)
                 {
                     wanderingAround = true;
                 }
@@ -363,7 +363,7 @@ public class YetiController : MonoBehaviour
                         }
                     }
                 }
-                else if (wanderingAround && wanderDestinationFound && VerticalDistance(transform.position, destination) < 5)
+                else if (wanderingAround && wanderDestinationFound && HorizontalDistance(transform.position, destination) < 5)
                 {
                     wanderDestinationFound = false;
                 }
@@ -384,7 +384,7 @@ public class YetiController : MonoBehaviour
                         destination = navHit.position;
                     }
                 }
-                else if (VerticalDistance(transform.position, destination) < 2)
+                else if (HorizontalDistance(transform.position, destination) < 2)
                 {
                     wanderingAround = true;
                 }
@@ -403,7 +403,7 @@ public class YetiController : MonoBehaviour
                         }
                     }
                 }
-                else if (wanderingAround && wanderDestinationFound && VerticalDistance(transform.position, destination) < 5)
+                else if (wanderingAround && wanderDestinationFound && HorizontalDistance(transform.position, destination) < 5)
                 {
                     wanderDestinationFound = false;
                 }
@@ -447,7 +447,7 @@ public class YetiController : MonoBehaviour
         {
             // The first remembered player spot within 50 units replaces the place with a point 120
             // units away from that spot.
-            if (VerticalDistance(playerPlace, Destination.transform.position) < 50)
+            if (HorizontalDistance(playerPlace, Destination.transform.position) < 50)
             {
                 return RandomFleeingPlace(playerPlace, Destination.transform.position, 120);
             }
@@ -489,7 +489,7 @@ public class YetiController : MonoBehaviour
         // Check if gotten place is easily spottable by player so that the Yeti spooks a bit by yeeting away from village
         foreach (Vector3 playerPlace in playerPlaces)
         {
-            if (VerticalDistance(playerPlace, randDirection) < 50)
+            if (HorizontalDistance(playerPlace, randDirection) < 50)
             {
                 return RandomFleeingPlace(playerPlace, randDirection, 120);
             }
@@ -498,14 +498,14 @@ public class YetiController : MonoBehaviour
     }
     
     /// <summary>
-    /// Despite the name, this is the horizontal distance on the XZ plane; height is ignored.
+    /// The distance on the XZ plane; height is ignored.
     /// </summary>
-    public static float VerticalDistance(Vector3 position1, Vector3 position2)
+    public static float HorizontalDistance(Vector3 position1, Vector3 position2)
     {
-        Vector2 position1Vertical = new Vector2(position1.x, position1.z);
-        Vector2 position2Vertical = new Vector2(position2.x, position2.z);
+        Vector2 position1Horizontal = new Vector2(position1.x, position1.z);
+        Vector2 position2Horizontal = new Vector2(position2.x, position2.z);
 
-        return Vector2.Distance(position1Vertical, position2Vertical);
+        return Vector2.Distance(position1Horizontal, position2Horizontal);
     }
 
     /// <summary>

@@ -153,7 +153,7 @@ public class wanderingAnimal : MonoBehaviour
         dayTimer += Time.deltaTime;
         wanderTimer += Time.deltaTime;
         // Stored in a public field so it can be viewed in the inspector.
-        dist = VerticalDistance(transform.position, destination);
+        dist = HorizontalDistance(transform.position, destination);
         pathPending = agent.pathPending;
 
         // reset day time at end of day
@@ -225,7 +225,7 @@ public class wanderingAnimal : MonoBehaviour
                 enemyTimer += Time.deltaTime;
             }
 
-            if (VerticalDistance(transform.position, enemy.transform.position) < fleeDistance)
+            if (HorizontalDistance(transform.position, enemy.transform.position) < fleeDistance)
             {
                 sleepPlaceFound = false;
                 following = false;
@@ -245,7 +245,7 @@ public class wanderingAnimal : MonoBehaviour
                 else
                 {
                     // Reaching within 5 units of the flee target ends the flight.
-                    if (VerticalDistance(transform.position, destination) < 5)
+                    if (HorizontalDistance(transform.position, destination) < 5)
                     {
                         runningAway = false;
                         enemyTimer = 0;
@@ -279,7 +279,7 @@ public class wanderingAnimal : MonoBehaviour
                     standingTimer += Time.deltaTime; //smal delay before wandering again
                 }
             }
-            else if (VerticalDistance(transform.position, destination) < 10 && runningAway)
+            else if (HorizontalDistance(transform.position, destination) < 10 && runningAway)
             {
                 runningAway = false;
                 enemyTimer = 0;
@@ -502,7 +502,7 @@ public class wanderingAnimal : MonoBehaviour
     /// <summary>
     /// Measures distance in the XZ plane only; height is ignored.
     /// </summary>
-    public static float VerticalDistance(Vector3 position1, Vector3 position2)
+    public static float HorizontalDistance(Vector3 position1, Vector3 position2)
     {
         Vector2 point1 = new Vector2(position1.x, position1.z);
         Vector2 point2 = new Vector2(position2.x, position2.z);
