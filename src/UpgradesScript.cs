@@ -173,8 +173,6 @@ public class UpgradesScript : MonoBehaviour
     /// </summary>
     private void UpdateCam()
     {
-        float camRollAmount;
-        int camRollPrice;
         foreach (var (imageAmount, price, bought) in camRoll)
         {
             if (bought == false)
@@ -185,12 +183,10 @@ public class UpgradesScript : MonoBehaviour
             }
         }
         // get last tuple for MAX purchase
-        var (zAmount, cost, boo) = camRoll[camRoll.Count - 1];
-        camRollAmount = zAmount;
-        camRollPrice = cost;
+        var (lastAmount, lastPrice, _) = camRoll[camRoll.Count - 1];
         // create txt
-        rollPrice.text = camRollPrice.ToString();
-        newRollAmount.text = camRollAmount.ToString();
+        rollPrice.text = lastPrice.ToString();
+        newRollAmount.text = lastAmount.ToString();
         // button fix
         rollBuyButton.GetComponentInChildren<TextMeshProUGUI>().text = "BOUGHT";
         // Disabling the Button component stops clicks, but the object stays visible with its
@@ -200,31 +196,26 @@ public class UpgradesScript : MonoBehaviour
 
      private void UpdateZoom()
     {
-        float zoomAmount;
-        int zoomPriceCost;
-        foreach (var (zoomNum, price, bought) in zoom)
+        foreach (var (zoomAmount, price, bought) in zoom)
         {
             if (bought == false)
             {
                 zoomPrice.text = price.ToString();
                 // Zoom is cut to a whole number with an x suffix, so 2 shows as "2x".
-                newZoomAmount.text = ((int)zoomNum).ToString() + "x";
+                newZoomAmount.text = ((int)zoomAmount).ToString() + "x";
                 return;
             }
         }
-        var (zAmount, cost, boo) = zoom[zoom.Count - 1];
-        zoomAmount = zAmount;
-        zoomPriceCost = cost;
-        zoomPrice.text = zoomPriceCost.ToString();
-        newZoomAmount.text = zoomAmount.ToString();
+        var (lastAmount, lastPrice, _) = zoom[zoom.Count - 1];
+        zoomPrice.text = lastPrice.ToString();
+        newZoomAmount.text = lastAmount.ToString();
         zoomBuyButton.GetComponentInChildren<TextMeshProUGUI>().text = "BOUGHT";
         zoomBuyButton.enabled = false;
     }
 
     private void UpdateFlash()
     {
-        int finalFlashPrice;
-        foreach (var (flashNum, price, bought) in flash)
+        foreach (var (flashBool, price, bought) in flash)
         {
             if (bought == false)
             {
@@ -232,9 +223,7 @@ public class UpgradesScript : MonoBehaviour
                 return;
             }
         }
-        int priceS = flash[flash.Count - 1].price;
-        finalFlashPrice = priceS;
-        flashPrice.text = finalFlashPrice.ToString();
+        flashPrice.text = flash[flash.Count - 1].price.ToString();
         flashBuyButton.GetComponentInChildren<TextMeshProUGUI>().text = "BOUGHT";
         flashBuyButton.enabled = false;
     }
@@ -251,38 +240,33 @@ public class UpgradesScript : MonoBehaviour
                 return;
             }
         }
-        var (shutAmount, priceShut, boo) = shutter[shutter.Count - 1];
-        shutterPrice.text = priceShut.ToString();
-        newShutterTime.text = shutAmount.ToString();
+        var (lastTime, lastPrice, _) = shutter[shutter.Count - 1];
+        shutterPrice.text = lastPrice.ToString();
+        newShutterTime.text = lastTime.ToString();
         shutterBuyButton.GetComponentInChildren<TextMeshProUGUI>().text = "BOUGHT";
         shutterBuyButton.enabled = false;
     }
 
     private void UpdateSpeed()
     {
-        float speedLolol;
-        int finalSpeedPrice;
-        foreach (var (speedPer, price, bought) in speed)
+        foreach (var (speedPercentage, price, bought) in speed)
         {
             if (bought == false)
             {
                 speedPrice.text = price.ToString();
-                newSpeed.text = speedPer.ToString();
+                newSpeed.text = speedPercentage.ToString();
                 return;
             }
         }
-        var (speedA, priceS, boo) = speed[speed.Count - 1];
-        speedLolol = speedA;
-        finalSpeedPrice = priceS;
-        speedPrice.text = finalSpeedPrice.ToString();
-        newSpeed.text = speedLolol.ToString();
+        var (lastSpeed, lastPrice, _) = speed[speed.Count - 1];
+        speedPrice.text = lastPrice.ToString();
+        newSpeed.text = lastSpeed.ToString();
         speedBuyButton.GetComponentInChildren<TextMeshProUGUI>().text = "BOUGHT";
         speedBuyButton.enabled = false;
     }
 
     private void UpdateClock()
     {
-        int finalClockPrice;
         foreach (var (clockBool, price, bought) in clock)
         {
             if (bought == false)
@@ -291,9 +275,7 @@ public class UpgradesScript : MonoBehaviour
                 return;
             }
         }
-        int price2 = clock[clock.Count - 1].price;
-        finalClockPrice = price2;
-        clockPrice.text = finalClockPrice.ToString();
+        clockPrice.text = clock[clock.Count - 1].price.ToString();
         clockBuyButton.GetComponentInChildren<TextMeshProUGUI>().text = "BOUGHT";
         clockBuyButton.enabled = false;
     }
@@ -392,15 +374,15 @@ public class UpgradesScript : MonoBehaviour
     {
         for (int i = 0; i < speed.Count; i++)
         {
-            var (speedPer, price, bought) = speed[i];
+            var (speedPercentage, price, bought) = speed[i];
             if (bought == false)
             {
                 if (photoAlbum.Money < price) { break; }
                 else
                 {
                     photoAlbum.Money -= price;
-                    speed[i] = (speedPer, price, true);
-                    playerUpgrades.Speed = speedPer;
+                    speed[i] = (speedPercentage, price, true);
+                    playerUpgrades.Speed = speedPercentage;
                     WebPlayerData.intData["speedUpgrade"] += 1;
                     break;
                 }
@@ -475,11 +457,11 @@ public class UpgradesScript : MonoBehaviour
     {
         for (int i = 0; i < shutter.Count; i++)
         {
-            var (shutteramount, price, bought) = shutter[i];
+            var (shutterTime, price, bought) = shutter[i];
             if (i <= index)
             {
-                shutter[i] = (shutteramount, price, true);
-                playerUpgrades.Shutter = shutteramount;
+                shutter[i] = (shutterTime, price, true);
+                playerUpgrades.Shutter = shutterTime;
             }
         }
     }
@@ -488,11 +470,11 @@ public class UpgradesScript : MonoBehaviour
     {
         for (int i = 0; i < speed.Count; i++)
         {
-            var (speedPer, price, bought) = speed[i];
+            var (speedPercentage, price, bought) = speed[i];
             if (i <= index)
             {
-                speed[i] = (speedPer, price, true);
-                playerUpgrades.Speed = speedPer;
+                speed[i] = (speedPercentage, price, true);
+                playerUpgrades.Speed = speedPercentage;
             }
         }
     }
@@ -558,7 +540,7 @@ public class UpgradesScript : MonoBehaviour
     {
         for (int i = 0; i < shutter.Count; i++)
         {
-            var (shutterAmount, price, bought) = shutter[i];
+            var (shutterTime, price, bought) = shutter[i];
             if (bought == false)
             {
                 return i - 1;
@@ -571,7 +553,7 @@ public class UpgradesScript : MonoBehaviour
     {
         for (int i = 0; i < speed.Count; i++)
         {
-            var (speedPer, price, bought) = speed[i];
+            var (speedPercentage, price, bought) = speed[i];
             if (bought == false)
             {
                 return i - 1;
