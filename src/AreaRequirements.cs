@@ -85,9 +85,9 @@ public class AreaRequirements : MonoBehaviour
         {
             // getOfflineAreas and getOfflineTPs must return at least four entries in the same area
             // order.
-            Director diren = GameObject.FindObjectOfType<Director>();
-            bought = diren.getOfflineAreas();
-            tped = diren.getOfflineTPs();
+            Director director = GameObject.FindObjectOfType<Director>();
+            bought = director.getOfflineAreas();
+            tped = director.getOfflineTPs();
 
             if (bought[0] == 1)
             {

@@ -80,7 +80,7 @@ public class PauseMenu : MonoBehaviour
             Debug.Log("Gathering data...");
             // Saved 2 units above the player so a respawn at this point does not start inside the
             // ground.
-            WebPlayerData.playerLoc = playerTransform.position + new Vector3(0, 2, 0); ;
+            WebPlayerData.playerLoc = playerTransform.position + new Vector3(0, 2, 0);
             Debug.Log("Player location: " + WebPlayerData.playerLoc);
             // Statistics
             WebPlayerData.intData["totMoneyEarned"] = int.Parse(Statistics.GetTotalEarned());
@@ -207,19 +207,19 @@ public class PauseMenu : MonoBehaviour
         statsUI.transform.Find("Background/StatField (timesInventoryOpened)/timesInventoryOpenedValue").GetComponent<TextMeshProUGUI>().text = Statistics.GetTimesInventoryOpened();
         // Keys are species ids; a species with no entry makes the indexer throw
         // KeyNotFoundException.
-        Dictionary<int, int> myDict = Statistics.GetSpeciesToCount();
+        Dictionary<int, int> speciesToCount = Statistics.GetSpeciesToCount();
         // really dirty handwritten code
-        statsUI.transform.Find("Background/StatField (yeti)/yetiValue").GetComponent<TextMeshProUGUI>().text = myDict[0].ToString();
-        statsUI.transform.Find("Background/StatField (fox)/foxValue").GetComponent<TextMeshProUGUI>().text = myDict[1].ToString();
-        statsUI.transform.Find("Background/StatField (deer)/deerValue").GetComponent<TextMeshProUGUI>().text = myDict[2].ToString();
-        statsUI.transform.Find("Background/StatField (dove)/doveValue").GetComponent<TextMeshProUGUI>().text = myDict[3].ToString();
-        statsUI.transform.Find("Background/StatField (spider)/spiderValue").GetComponent<TextMeshProUGUI>().text = myDict[4].ToString();
-        statsUI.transform.Find("Background/StatField (giraffe)/giraffeValue").GetComponent<TextMeshProUGUI>().text = myDict[5].ToString();
-        statsUI.transform.Find("Background/StatField (tiger)/tigerValue").GetComponent<TextMeshProUGUI>().text = myDict[6].ToString();
-        statsUI.transform.Find("Background/StatField (horse)/horseValue").GetComponent<TextMeshProUGUI>().text = myDict[7].ToString();
-        statsUI.transform.Find("Background/StatField (snake)/snakeValue").GetComponent<TextMeshProUGUI>().text = myDict[8].ToString();
-        statsUI.transform.Find("Background/StatField (polarBear)/polarBearValue").GetComponent<TextMeshProUGUI>().text = myDict[9].ToString();
-        statsUI.transform.Find("Background/StatField (penguin)/penguinValue").GetComponent<TextMeshProUGUI>().text = myDict[10].ToString();
-        statsUI.transform.Find("Background/StatField (cat)/catValue").GetComponent<TextMeshProUGUI>().text = myDict[11].ToString();
+        statsUI.transform.Find("Background/StatField (yeti)/yetiValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[0].ToString();
+        statsUI.transform.Find("Background/StatField (fox)/foxValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[1].ToString();
+        statsUI.transform.Find("Background/StatField (deer)/deerValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[2].ToString();
+        statsUI.transform.Find("Background/StatField (dove)/doveValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[3].ToString();
+        statsUI.transform.Find("Background/StatField (spider)/spiderValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[4].ToString();
+        statsUI.transform.Find("Background/StatField (giraffe)/giraffeValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[5].ToString();
+        statsUI.transform.Find("Background/StatField (tiger)/tigerValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[6].ToString();
+        statsUI.transform.Find("Background/StatField (horse)/horseValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[7].ToString();
+        statsUI.transform.Find("Background/StatField (snake)/snakeValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[8].ToString();
+        statsUI.transform.Find("Background/StatField (polarBear)/polarBearValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[9].ToString();
+        statsUI.transform.Find("Background/StatField (penguin)/penguinValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[10].ToString();
+        statsUI.transform.Find("Background/StatField (cat)/catValue").GetComponent<TextMeshProUGUI>().text = speciesToCount[11].ToString();
     }
 }
