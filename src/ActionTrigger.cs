@@ -115,7 +115,7 @@ public class ActionTrigger : MonoBehaviour
         {
             if (hit.collider.GetComponent<IAct>() != null)
             {
-                IAct interactable = (hit.collider.GetComponent<IAct>());
+                IAct interactable = hit.collider.GetComponent<IAct>();
 
                 //Loop over the interactables
                 if (interactables.Contains(interactable))

@@ -95,10 +95,7 @@ public class S_Statistics
     {
         // Pairs keys[i] with values[i]. values must be at least as long as keys, and ToDictionary
         // throws on a duplicate key.
-        var result =
-            keys.Select((k, i) => new { k, v = values[i] }).ToDictionary(x => x.k, x => x.v);
-    
-        return result;
+        return keys.Select((k, i) => new { k, v = values[i] }).ToDictionary(x => x.k, x => x.v);
     }
 
     public void setSpeciesToCount(Dictionary<int, int> input)
@@ -212,18 +209,15 @@ public class Director : MonoBehaviour
         if( save != null)
         {
             Save load = JsonUtility.FromJson<Save>(save);
-            PhotoAlbum album = load.album;
-            loadAlbum = album;
-            S_Statistics stat =  load.statistics;
-            Vector3 position = load.position;
+            loadAlbum = load.album;
             areas = load.area_unlocks;
             teleporters = load.teleporters;
             
             // Stats are only held here. playerUpgrades fetches them through getOfflineStats in its
             // Start.
-            loadStats = stat;
+            loadStats = load.statistics;
             upgradeScript.p_UpdateUpgrades();
-            player.transform.position = position;
+            player.transform.position = load.position;
         }
 
     }

@@ -18,12 +18,11 @@ public class PhotoObject
 
     public PhotoObject(Texture2D photoTexture, int scorePoints, int quality, Vector3 location, bool flashOn)
     {
-        byte[] bytes = photoTexture.EncodeToPNG();
-        photoBytes = bytes;
+        photoBytes = photoTexture.EncodeToPNG();
         // The name has sub-millisecond resolution, so even two photos taken in the same second get
         // their own files.
         fileName = PhotoName();
-        File.WriteAllBytes(fileName, bytes);
+        File.WriteAllBytes(fileName, photoBytes);
         score = scorePoints;
         this.quality = quality;
         loc = location;

@@ -33,7 +33,7 @@ public class PhotoTakerNew : MonoBehaviour
         photoAlbum = new PhotoAlbum(defaultCapacity);
         if (WebPlayerData.online)
         {
-            { photoAlbum.Money = WebPlayerData.intData["money"]; }
+            photoAlbum.Money = WebPlayerData.intData["money"];
         }
         // Shows free slots; the full roll is empty at start, so capacity equals free slots.
         capacityText.text = defaultCapacity.ToString();

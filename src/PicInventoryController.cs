@@ -38,9 +38,7 @@ public class PicInventoryController : MonoBehaviour
             newFrame.transform.GetChild(0).GetComponent<Image>().sprite = sprite;
 
             // Each delete listener captures its own frame and photo.
-            var photoFromArray = photo;
-            var frameFromArray = newFrame;
-            newFrame.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => DeleteChild(frameFromArray,photoFromArray, album));
+            newFrame.transform.GetChild(1).GetComponent<Button>().onClick.AddListener(() => DeleteChild(newFrame, photo, album));
 
 
 

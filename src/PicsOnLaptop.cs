@@ -91,16 +91,13 @@ public class PicsOnLaptop : MonoBehaviour
     /// </summary>
     public PicsOnLaptop()
     {
-        Dictionary<int, string> qualityIntToString = new Dictionary<int, string>();
-        {
-            qualityIntToString.Add(0, "No animal");
-            qualityIntToString.Add(1, "Bad photo");
-            qualityIntToString.Add(2, "Decent photo");
-            qualityIntToString.Add(3, "Great Photo!");
-            qualityIntToString.Add(4, "Perfect photo!");
-            qualityIntToString.Add(5, "Too close...");
-        }
-        this.qualityIntToString = qualityIntToString;
+        qualityIntToString = new Dictionary<int, string>();
+        qualityIntToString.Add(0, "No animal");
+        qualityIntToString.Add(1, "Bad photo");
+        qualityIntToString.Add(2, "Decent photo");
+        qualityIntToString.Add(3, "Great Photo!");
+        qualityIntToString.Add(4, "Perfect photo!");
+        qualityIntToString.Add(5, "Too close...");
     }
 
     private void showQuality(PhotoObject photo, Transform par)

@@ -18,7 +18,7 @@ public class PlayerCaster : MonoBehaviour
         {
             if (hit.collider.GetComponent<IAct>() != null)
             {
-                IAct interactable = (hit.collider.GetComponent<IAct>());
+                IAct interactable = hit.collider.GetComponent<IAct>();
 
                 //Loop over the interactables
                 if (interactables.Contains(interactable))

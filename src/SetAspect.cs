@@ -7,6 +7,6 @@ public class SetAspect : MonoBehaviour
     void Start()
     {
         // Matches the camera to the texture shape. For example, 1024x512 gives an aspect of 2.
-        gameObject.GetComponent<Camera>().aspect = (float) photoTexture.width / (float) photoTexture.height;
+        gameObject.GetComponent<Camera>().aspect = (float) photoTexture.width / photoTexture.height;
     }
 }

@@ -25,20 +25,19 @@ public class ShowExplanation : MonoBehaviour, IPointerEnterHandler, IPointerExit
     /// SetRequirement.
     /// </summary>
     public ShowExplanation() {
-        Dictionary<int, string> dict = new Dictionary<int, string>();
-        dict.Add(0, "Yeti");
-        dict.Add(1, "Fox");
-        dict.Add(2, "Deer");
-        dict.Add(3, "Dove");
-        dict.Add(4, "Spider");
-        dict.Add(5, "Giraffe");
-        dict.Add(6, "Tiger");
-        dict.Add(7, "Horse");
-        dict.Add(8, "Snake");
-        dict.Add(9, "Polar Bear");
-        dict.Add(10, "Penguin");
-        dict.Add(11, "Cat");
-        tagToAnimalName = dict;
+        tagToAnimalName = new Dictionary<int, string>();
+        tagToAnimalName.Add(0, "Yeti");
+        tagToAnimalName.Add(1, "Fox");
+        tagToAnimalName.Add(2, "Deer");
+        tagToAnimalName.Add(3, "Dove");
+        tagToAnimalName.Add(4, "Spider");
+        tagToAnimalName.Add(5, "Giraffe");
+        tagToAnimalName.Add(6, "Tiger");
+        tagToAnimalName.Add(7, "Horse");
+        tagToAnimalName.Add(8, "Snake");
+        tagToAnimalName.Add(9, "Polar Bear");
+        tagToAnimalName.Add(10, "Penguin");
+        tagToAnimalName.Add(11, "Cat");
     }
 
     void Start()

@@ -11,12 +11,7 @@ public class TeleporterScript : MonoBehaviour, IAct
 	/// </summary>
 	public void doAction()
 	{
-		float x = TeleportTarget.transform.position.x;
-		float y = TeleportTarget.transform.position.y;
-		float z = TeleportTarget.transform.position.z;
-		Vector3 t = new Vector3(x, y, z);
-		t.y = y + 2;
-		TeleportPlayer.transform.position = t;
+		TeleportPlayer.transform.position = TeleportTarget.transform.position + new Vector3(0, 2, 0);
 	}
 
 	public void doEntry() { }

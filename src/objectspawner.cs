@@ -41,12 +41,12 @@ public class ObjectSpawner : MonoBehaviour
 
                 else
                 {
-                    GameObject animal = (GameObject)Instantiate(Animal, posDown, Quaternion.identity);
+                    Instantiate(Animal, posDown, Quaternion.identity);
                     validLocation = true;
                 }
             }
             // Spreads spawning over frames, with at most one animal per frame.
-            yield return new WaitForSeconds(0.01f); ;
+            yield return new WaitForSeconds(0.01f);
         }
 
        

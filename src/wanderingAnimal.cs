@@ -415,8 +415,8 @@ public class wanderingAnimal : MonoBehaviour
     public static float RandomWanderTimer(float wanderTime, float randomFactor)
     {
         // A range of ± randomFactor around the base time. For example, 8 with 0.5 gives 4 to 12.
-        float lowerBound = (float)(wanderTime * (1 - randomFactor));
-        float upperBound = (float)(wanderTime * (1 + randomFactor));
+        float lowerBound = wanderTime * (1 - randomFactor);
+        float upperBound = wanderTime * (1 + randomFactor);
         return Random.Range(lowerBound, upperBound);
     }
 
