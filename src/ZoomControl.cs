@@ -65,7 +65,7 @@ public class ZoomControl : MonoBehaviour
             Camera.main.fieldOfView = camFOV;
             scoreCam.fieldOfView = camFOV;
             photoCam.fieldOfView = camFOV;
-            currentZoom = 1f;
+            currentZoom = minZoom;
             zoomText.text = string.Format("{0:N1}", currentZoom);
         }
     }
