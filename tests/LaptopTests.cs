@@ -4,7 +4,7 @@ using StandIn;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The laptop, its shop and area unlocks, the teleporters, door, lamp and note (issue 8, jobs 10, 12–15).</summary>
+/// <summary>The laptop, its shop and area unlocks, the teleporters, door, lamp and note.</summary>
 [Collection("engine")]
 public class LaptopTests
 {

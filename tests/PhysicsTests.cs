@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Kit;
 
-/// <summary>Physics and cameras through the game's own scripts (issue 3).</summary>
+/// <summary>Physics and cameras through the game's own scripts.</summary>
 [Collection("engine")]
 public class PhysicsTests
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The player's own jobs in the example's game scene: moving, looking, the camera, photos,
-/// the inventory, the pause menu, the help screen and the statistics (issue 8, jobs 5-9 and 16-18).</summary>
+/// the inventory, the pause menu, the help screen and the statistics.</summary>
 [Collection("engine")]
 public class PlayerTests
 {

@@ -10,7 +10,7 @@ using Xunit;
 using static TestScene;
 using Object = UnityEngine.Object;
 
-/// <summary>Issue 8, jobs 21–29: the world and the developer tools.</summary>
+/// <summary>The world and the developer tools.</summary>
 [Collection("engine")]
 public class WorldTests
 {
