@@ -32,7 +32,7 @@ public class RayCasting : MonoBehaviour
         for (int i = 0; i < precision * precision; i++)
         {
             // The row comes from i / precision and the column from the remainder.
-            int h = (int) Mathf.Floor(i / precision);
+            int h = i / precision;
             int w = (i % precision);
             pos[i] = new Vector2(w * deltaWidth, h * deltaHeight);
         }

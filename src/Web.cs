@@ -194,9 +194,6 @@ public class Web : MonoBehaviour
             else
             {
                 Debug.Log(www.downloadHandler.text);
-
-                string resultString = www.downloadHandler.text;
-
             }
         }
     }
